@@ -1,0 +1,20 @@
+#region
+
+#endregion
+#if UNITY_EDITOR || UNITY_STANDALONE
+#endif
+
+namespace mastermind.hol.gamedata.models.animation
+{
+	public enum CharacterAnimationType
+	{
+		None,
+		MoveLoop,
+		IdleLoop,
+		CastingLoop,
+		StunLoop,
+		FallingLoop,
+		Death,
+		EquipIdleLoop
+	}
+}

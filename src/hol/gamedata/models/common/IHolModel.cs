@@ -1,0 +1,10 @@
+namespace mastermind.hol.gamedata.models.common
+{
+    /// <summary>
+    /// MenuId is shared by every game-data model.
+    /// </summary>
+    public interface IHolModel
+    {
+        string MenuId { get; }
+    }
+}

@@ -1,0 +1,42 @@
+using privevel.hol.gamedata.models.common;
+using privevel.hol.gamedata.models.goal;
+using privevel.hol.gamedata.models.localization;
+using privevel.core.test;
+using UnityEngine;
+
+namespace privevel.hol.gamedata.models.leaderboard.view
+{
+    /// <summary>
+    /// Pairs a chain goal definition with the player's or guild's progress. Progress is null when
+    /// no record exists.
+    /// </summary>
+    public class MainEventGoal : IHolModel, IMainEventGoal
+    {
+        public MainEventGoal(IStaticGoal staticGoal, Goal goal)
+        {
+            StaticGoal = staticGoal;
+            Goal = goal;
+        }
+
+        public MainEventGoal(IStaticGoal goal)
+        {
+            StaticGoal = goal;
+            Goal = null;
+        }
+
+        public Goal Goal { get; set; }
+
+        public IStaticGoal StaticGoal { get; set; }
+
+
+        public bool IsPlayable()
+        {
+            return Goal != null && !Goal.IsComplete();
+        }
+
+        public string MenuId
+        {
+            get { return StaticGoal.MenuId; }
+        }
+    }
+}

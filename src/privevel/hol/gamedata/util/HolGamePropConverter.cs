@@ -1,0 +1,65 @@
+using Newtonsoft.Json;
+using System;
+using Newtonsoft.Json.Linq;
+using privevel.hol.gamedata.models.common;
+using privevel.core.util;
+using privevel.hol.gamedata.models;
+using privevel.hol.gamedata.models.property;
+
+namespace privevel.hol.gamedata.util
+{
+    /// <summary>
+    /// Reads static game properties whose "Value" may arrive as any JSON type, keeping it only when
+    /// it is numeric.
+    /// </summary>
+    public class HolGamePropConverter : JsonConverter
+    {
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+			// Writes through a stub with an object-typed Value, so the output has the same shape
+			// that ReadJson expects.
+			var dynEntry = new StaticGamePropEntryStub();
+			dynEntry.Name = ((StaticGamePropEntry)value).Name;
+			dynEntry.Value = ((StaticGamePropEntry)value).Value;
+			dynEntry.Id = ((StaticGamePropEntry)value).Id;
+
+			serializer.Serialize(writer, dynEntry);
+        }
+        
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            var model = new privevel.hol.gamedata.models.property.StaticGamePropEntry();
+
+            // deserialize a stub class so we can infer the value type.
+            var reconstituedModel = serializer.Deserialize<StaticGamePropEntryStub>(reader);
+            
+            var name = reconstituedModel.Name;
+	        model.Name = name;
+	        model.Id = reconstituedModel.Id;
+
+			// Only value types (integers, doubles, bools) are converted to double, so true becomes
+			// 1.0; strings and nested objects leave Value unset. A JSON null Value gives a null
+			// here and GetType throws.
+			if (reconstituedModel.Value.GetType().IsValueType)
+			{
+				model.Value = Convert.ToDouble(reconstituedModel.Value);
+			}
+			
+            return model;
+        }
+        
+        public override bool CanConvert(Type objectType)
+        {
+            return objectType == typeof(privevel.hol.gamedata.models.property.StaticGamePropEntry);
+        }
+        
+        /// <summary>
+        /// Value is typed object so Json.NET keeps whatever primitive the JSON holds, which
+        /// ReadJson then inspects.
+        /// </summary>
+        internal class StaticGamePropEntryStub : StaticModel
+        {
+            public object Value { get; set; }
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using privevel.hol.gamedata.models;
+using privevel.hol.gamedata.models.common;
+using privevel.core.util;
+using System;
+using ProtoBuf.Meta;
+using System.IO;
+using ProtoBuf;
+
+namespace privevel.hol.gamedata.util
+{
+    public class HolProtoDataProvider : HolDataProvider
+    {
+        
+        /// <summary>
+        /// The input is base64 protobuf text, the form SerializeToString produces.
+        /// </summary>
+        public IStaticDataProvider LoadString(string input)
+        {
+            var model = HolProtoUtil.DeserializeFromString<HolDataModel>(input);
+            return LoadModel(model);
+        }
+
+        public IStaticDataProvider LoadPath(string sourcePath, string passphrase = null)
+        {
+            byte[] output;
+            try
+            {
+                output = File.ReadAllBytes(sourcePath);
+            }
+            catch (Exception e)
+            {
+                Logger.Log("tried loading data at: {0}, got: {1}", sourcePath, e);
+                // An unreadable file is logged and leaves the provider unchanged rather than
+                // throwing.
+                return this;
+            }
+			string versionHeader;
+			// The raw file bytes pass through the loader before protobuf parsing; the version
+			// header it outputs is not used.
+			var outputParsed = HolDataModelLoader.LoadProtoBytesFromBytes(output, true, String.Empty, Environment.CurrentDirectory, false, out versionHeader);
+			return LoadModel(HolProtoUtil.Deserialize<HolDataModel>(outputParsed));
+		}
+	}
+}
