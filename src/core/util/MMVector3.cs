@@ -146,6 +146,11 @@ namespace mastermind.core.util
             return new MMVector3(position.x, 0.0f, position.z);
         }
 
+        public MMVector3 GroundedPosition()
+        {
+            return GroundedPosition(this);
+        }
+
         public static Vector3 GroundedPosition(Vector3 position)
         {
             return new Vector3(position.x, 0.0f, position.z);

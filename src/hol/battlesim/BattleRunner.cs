@@ -10,7 +10,6 @@ using mastermind.hol.battlesim.commands.affixes;
 using mastermind.hol.battlesim.commands.character;
 using mastermind.hol.battlesim.commands.effects;
 using mastermind.hol.battlesim.commands.visualfx;
-using mastermind.hol.battlesim.common;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.config;
@@ -628,7 +627,7 @@ namespace mastermind.hol.battlesim
             }
             if (StaticGameProp.EnableBattleLogs)
             {
-                ValidationModel.AnimationData = AnimationDataModel.Instance;
+                ValidationModel.AnimationData = (AnimationDataModel)AnimationDataModel.Instance;
 
                 string json = JsonConvert.SerializeObject(ValidationModel);
                 return ZipUtil.ZipToString(json, 6);

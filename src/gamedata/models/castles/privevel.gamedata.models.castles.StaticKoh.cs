@@ -2,7 +2,6 @@ using System;
 using mastermind.gamedata.models.castles;
 using mastermind.hol.gamedata.models.common;
 using ProtoBuf;
-using Attributes = com.torlavio.estd.attributes;
 
 namespace mastermind.gamedata.models.castles
 {

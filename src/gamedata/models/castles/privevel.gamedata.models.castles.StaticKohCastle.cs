@@ -6,7 +6,6 @@ using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.goal;
-using Attributes = com.torlavio.estd.attributes;
 
 namespace mastermind.gamedata.models.castles
 {
@@ -22,7 +21,7 @@ namespace mastermind.gamedata.models.castles
         [ProtoMember(1)]
         public int GroupId { get; set; }
 
-        [ProtoMember(1)]
+        [ProtoMember(2)]
         public List<StaticCurrencyRewardsRef> CurrencyRewardsPerMinute { get; set; }
 
 		[ProtoMember(3)]

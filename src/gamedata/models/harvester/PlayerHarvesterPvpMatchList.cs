@@ -5,7 +5,6 @@ using mastermind.hol.gamedata.models.equipment;
 using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.gamedata.models.player;
-using mastermind.hol.gamedata.models.reports;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.core.util;
 using mastermind.gamedata.models.harvester;

@@ -594,7 +594,7 @@ namespace mastermind.hol.battlesim.commands
 
         public void ExecuteUserActionCommands( int tickCount )
         {
-            List<UserActionCommandModel> userActionPlays = BattleModel.DequeueUserActionCommands( tickCount );
+            List<UserActionCommandModel> userActionPlays = BattleModel.DequeueUserActionCommands( tickCount ).ToList();
             foreach( UserActionCommandModel cmd in userActionPlays )
             {
                 battleLogger.LogEvent( BattleLoggerEvent.UserAction, cmd + " : " + tickCount );

@@ -2,20 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using mastermind.core;
-using mastermind.core.ErrorHandling;
-using mastermind.core.io;
 using mastermind.core.util;
-using mastermind.gamedata.io;
 using mastermind.gamedata.util;
 using mastermind.hol.battlesim.commands.common;
-using mastermind.hol.battlesim.control;
 using mastermind.hol.battlesim.model;
-using mastermind.hol.gamedata.loader;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.models.property;
-using mastermind.core.UnitySystemLibWrappers;
 
 namespace mastermind.hol.battlesim.commands
 {

@@ -6,8 +6,6 @@ using mastermind.hol.battlesim.commands.affixes;
 using mastermind.hol.battlesim.commands.character;
 using mastermind.hol.battlesim.commands.common;
 
-using mastermind.hol.gamedata.common;
-using mastermind.hol.gamedata.common.lookup;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.config;
@@ -36,11 +34,11 @@ namespace mastermind.hol.battlesim.model {
         /// The key is the number of surviving defenders (1, 2 or 3). Each entry pairs that count's
         /// affix group id with a cache for its lookup. Every instance shares these entries.
         /// </summary>
-        private readonly static Dictionary<int, Tuple<int, ModelValueListCache<IStaticAffix>>>
-            _allPowerfulEnemyAffixes = new Dictionary<int, Tuple<int, ModelValueListCache<IStaticAffix>>> {
-                { 1, new Tuple<int, ModelValueListCache<IStaticAffix>>(StaticGameProp.OneDefendersAffixGroupId, new ModelValueListCache<IStaticAffix>()) },
-                { 2, new Tuple<int, ModelValueListCache<IStaticAffix>>(StaticGameProp.TwoDefendersAffixGroupId, new ModelValueListCache<IStaticAffix>()) },
-                { 3, new Tuple<int, ModelValueListCache<IStaticAffix>>(StaticGameProp.ThreeDefendersAffixGroupId, new ModelValueListCache<IStaticAffix>()) }
+        private readonly static Dictionary<int, mastermind.core.util.Tuple<int, ModelValueListCache<IStaticAffix>>>
+            _allPowerfulEnemyAffixes = new Dictionary<int, mastermind.core.util.Tuple<int, ModelValueListCache<IStaticAffix>>> {
+                { 1, new mastermind.core.util.Tuple<int, ModelValueListCache<IStaticAffix>>(StaticGameProp.OneDefendersAffixGroupId, new ModelValueListCache<IStaticAffix>()) },
+                { 2, new mastermind.core.util.Tuple<int, ModelValueListCache<IStaticAffix>>(StaticGameProp.TwoDefendersAffixGroupId, new ModelValueListCache<IStaticAffix>()) },
+                { 3, new mastermind.core.util.Tuple<int, ModelValueListCache<IStaticAffix>>(StaticGameProp.ThreeDefendersAffixGroupId, new ModelValueListCache<IStaticAffix>()) }
             };
 
         private float _currentMana;
@@ -141,7 +139,7 @@ namespace mastermind.hol.battlesim.model {
         public bool IsSelected { get; set; }
         public double SpawnTime { get; set; }
 
-        public Tuple<int, int> SummonedBy { get; set; }
+        public mastermind.core.util.Tuple<int, int> SummonedBy { get; set; }
 
         public DefaultDictionary<IBattleCharacter, float> ThreatList {
             get { return threatList; }
@@ -352,11 +350,11 @@ namespace mastermind.hol.battlesim.model {
         public void SetIsAllPowerfulEnemy(IBattleModel battleModel, int numAlive) {
             if (_allPowerfulEnemyCount != numAlive) {
                 if (_allPowerfulEnemyCount > 0) {
-                    Tuple<int, ModelValueListCache<IStaticAffix>> oldApea = _allPowerfulEnemyAffixes[_allPowerfulEnemyCount];
+                    mastermind.core.util.Tuple<int, ModelValueListCache<IStaticAffix>> oldApea = _allPowerfulEnemyAffixes[_allPowerfulEnemyCount];
                     RemoveAffixes(battleModel, oldApea.Item1);
                 }
 
-                Tuple<int, ModelValueListCache<IStaticAffix>> newApea = _allPowerfulEnemyAffixes[numAlive];
+                mastermind.core.util.Tuple<int, ModelValueListCache<IStaticAffix>> newApea = _allPowerfulEnemyAffixes[numAlive];
                 AddAffixes(battleModel, StaticDataModel.Instance.GetWhere<IStaticAffix>(x => x.GroupId == newApea.Item1, newApea.Item2));
 
                 _allPowerfulEnemyCount = numAlive;

@@ -3,15 +3,12 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 
-using mastermind.core.debug;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models.battleconfig;
 using mastermind.hol.gamedata.models.animation;
 
 using UnityEngine;
 
 using mastermind.hol.gamedata.models.config;
-using mastermind.hol.gamedata.models.kit;
 
 namespace mastermind.hol.battlesim.model
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using mastermind.hol.model;
 using ProtoBuf;
 using mastermind.core.util;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using mastermind.core.OS;
 using mastermind.core.util;
 using mastermind.hol.battlesim.commands;
 using mastermind.hol.battlesim.commands.affixes;
@@ -9,8 +8,6 @@ using mastermind.hol.battlesim.commands.character;
 using mastermind.hol.battlesim.commands.common;
 using mastermind.hol.battlesim.commands.effects;
 using mastermind.hol.battlesim.commands.visualfx;
-using mastermind.hol.gamedata.JSON;
-using mastermind.hol.gamedata.models.battleconfig;
 using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.util;
 

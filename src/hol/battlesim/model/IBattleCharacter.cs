@@ -1,7 +1,5 @@
 #if UNITY_EDITOR || UNITY_STANDALONE
-using BTinyGoap;
 using Newtonsoft.Json.Linq;
-using P31RestKit;
 using System;
 using System.Collections.Generic;
 using System.Linq;

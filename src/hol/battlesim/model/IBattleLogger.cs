@@ -1,5 +1,4 @@
 #if UNITY_EDITOR || UNITY_STANDALONE
-using mastermind.collections.generic;
 
 namespace mastermind.hol.battlesim.model 
 {

@@ -9,13 +9,6 @@ namespace mastermind.hol.battlesim.model
 	/// Numeric values are serialized by protobuf as the Type field, so existing numbers must not be
 	/// renumbered or reused.
 	/// </summary>
-	public enum UserActionCommandType
-	{
-		SelectHero = 1,
-		SelectAutoAttackTarget = 2,
-		SelectAutoBattle = 3
-	}
-	
 	/// <summary>
 	/// UserActionCommand is the minimum information we need to store
 	/// to describe a requested action from the user for a character to perform

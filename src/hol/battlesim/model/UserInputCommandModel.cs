@@ -5,17 +5,10 @@ using mastermind.core.util;
 using mastermind.hol.battlesim.commands;
 using mastermind.hol.battlesim.commands.character;
 using mastermind.hol.battlesim.commands.common;
-using mastermind.hol.utils;
 using ProtoBuf;
 
 namespace mastermind.hol.battlesim.model
 {
-	public enum UserInputCommandType
-	{
-		Move = 1,
-		UseSkill = 2,
-	}
-		
 	/// <summary>
 	/// UserInputCommand is the minimum information we need to store
 	/// to describe a requested action from the user for a character to perform

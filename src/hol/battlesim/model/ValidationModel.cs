@@ -4,7 +4,6 @@ using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.animation;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.config;
-using mastermind.hol.gamedata.models.interfaces;
 using mastermind.hol.gamedata.util;
 using UnityEngine;
 

@@ -22,8 +22,6 @@ using mastermind.hol.gamedata.models.player;
 using mastermind.hol.gamedata.models.pvp;
 using mastermind.hol.gamedata.models.raidboss;
 using Newtonsoft.Json.Linq;
-using P31RestKit;
-using P31RestKit.Cache;
 
 namespace mastermind.hol.gamedata.models
 {

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using mastermind.hol.gamedata.models.common;
-using mastermind.hol.gamedata.util.linq;
 
 #endregion
 #if UNITY_EDITOR || UNITY_STANDALONE

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace privevel.gamedata.util
+namespace mastermind.gamedata.util
 {
     /// <summary>
     /// List of key/value pairs that keeps insertion order and allows duplicate keys, with

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using mastermind.core.unity;
 using mastermind.core.util;
 using mastermind.gamedata.util;
 using mastermind.hol.battlesim.commands.affixes.subcommands;

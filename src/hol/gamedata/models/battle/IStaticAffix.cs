@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.guild;
-using mastermind.hol.gamedata.models.owned;
 
 namespace mastermind.hol.gamedata.models.battle
 {

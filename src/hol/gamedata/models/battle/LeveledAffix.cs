@@ -24,7 +24,7 @@ namespace mastermind.hol.gamedata.models.battle
             get { return StaticAffix; }
         }
 
-        public LeveledAffix(int staticAffixId, int level, StaticAffixGroup staticAffixGroup, LeveledEffect sourceEffect = null)
+        public LeveledAffix(int staticAffixId, int level, StaticAffixGroup staticAffixGroup = null, LeveledEffect sourceEffect = null)
         {
             _staticId = staticAffixId;
             SourceEffect = sourceEffect;

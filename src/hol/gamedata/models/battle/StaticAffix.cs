@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ProtoBuf;
 using mastermind.hol.gamedata.models.common;
-using mastermind.hol.gamedata.util.proto;
 using Newtonsoft.Json;
 using System.Linq;
 using mastermind.hol.gamedata.models.animation;

@@ -2,8 +2,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.loot;
-using mastermind.hol.gamedata.models.fusion;
-using mastermind.hol.gamedata.util.proto;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq.Expressions;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ProtoBuf;
 using mastermind.hol.gamedata.models.common;
-using Attributes = com.torlavio.estd.attributes;
 using mastermind.core.util;
 
 namespace mastermind.hol.gamedata.models.battle

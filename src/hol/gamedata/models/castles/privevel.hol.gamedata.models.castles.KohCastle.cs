@@ -11,7 +11,6 @@ using mastermind.hol.gamedata.models.chat;
 using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models.player;
 using mastermind.hol.gamedata.models.property;
-using Attributes = com.torlavio.estd.attributes;
 
 namespace mastermind.hol.gamedata.models.castles
 {

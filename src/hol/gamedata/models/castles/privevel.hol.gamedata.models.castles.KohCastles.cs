@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.chat;
 using Attributes =mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.castles

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ProtoBuf;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.battle;
-using Attributes = com.torlavio.estd.attributes;
 
 namespace mastermind.hol.gamedata.models.castles
 {

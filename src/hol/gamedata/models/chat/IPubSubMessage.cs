@@ -17,5 +17,7 @@ namespace mastermind.hol.gamedata.models.chat
         int TimeCreated { get; set; }
 
         int Version { set; }
+
+        DateTime TimeCreatedLocal { get; }
     }
 }

@@ -40,6 +40,12 @@ namespace mastermind.hol.gamedata.models.chat
 
 		public int TimeCreated { get; set; }
 
+		[JsonIgnore]
+		public DateTime TimeCreatedLocal
+		{
+			get { return new MmDateTime(this.TimeCreated).DateTime.ToLocalTime(); }
+		}
+
 		public int Version { get; set; }
 
 		public string Id { get; set; }

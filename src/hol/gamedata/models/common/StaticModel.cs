@@ -1,11 +1,4 @@
-using mastermind.common.data_data;
-using mastermind.common.local_data.model;
-using mastermind.util;
 using Newtonsoft.Json;
-using HOLGameData.models.common_pools;
-using HOLGameData.models.global;
-using mastermind.base_data;
-using protobuf_source.mastermind;
 using ProtoBuf;
 using System.Collections.Generic;
  
@@ -50,7 +43,6 @@ namespace mastermind.hol.gamedata.models.common
     [ProtoInclude(139, typeof(global::mastermind.gamedata.models.pvp_fake_player.StaticPvpFakePlayer))]
     [ProtoInclude(135, typeof(global::mastermind.hol.gamedata.models.localization.StaticLocaleSetting))]
     [ProtoInclude(136, typeof(global::mastermind.hol.gamedata.models.dungeon_tips.StaticDungeonTip))]
-    [ProtoInclude(137, typeof(global::mastermind.gamedata.models.castles.StaticKoh))]
     [ProtoInclude(138, typeof(global::mastermind.gamedata.models.castles.StaticKohCastle))]
     [ProtoInclude(140, typeof(global::mastermind.hol.gamedata.models.castles.StaticKohAffix))]
     public class StaticModel : IHolModel, IStaticModel

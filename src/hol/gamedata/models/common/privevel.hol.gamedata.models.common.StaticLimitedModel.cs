@@ -19,6 +19,7 @@ namespace mastermind.hol.gamedata.models.common
 	[ProtoInclude(206, typeof(mastermind.hol.gamedata.models.item.StaticItem))]
 	[ProtoInclude(207, typeof(mastermind.hol.gamedata.models.local_notifications.StaticLocalNotification))]
 	[ProtoInclude(208, typeof(mastermind.gamedata.models.harvester.StaticHarvester))]
+	[ProtoInclude(209, typeof(mastermind.gamedata.models.castles.StaticKoh))]
 	public class StaticLimitedModel : StaticModel, IHolModel, INewableModel, IStaticLimitedModel
 	{
 		public StaticLimitedModel() :

@@ -1,5 +1,3 @@
-using mastermind.common.local_data.model;
-using mastermind.common.message_data.structure;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.common;
@@ -10,12 +8,10 @@ using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.gamedata.models.pvp;
 using mastermind.hol.gamedata.models.raidboss;
-using protobuf_source.mastermind;
 using ProtoBuf;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Plugins.privevel.gamedata.models.guild;
-using Assets.Source.Framework.Battle.Affix.Special;
  
 namespace mastermind.hol.gamedata.models.config
 {

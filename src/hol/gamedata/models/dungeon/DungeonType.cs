@@ -17,5 +17,6 @@ namespace mastermind.hol.gamedata.models.dungeon
         PersonalRaidBoss,
         PlayerKoh,
         GuildKoh,
+        STORY,
     }
 }

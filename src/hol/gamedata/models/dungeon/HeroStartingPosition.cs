@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using mastermind.core.util;
-using mastermind.gamedata.models.environment;
 using ProtoBuf;
 using ContractAttribute = ProtoBuf.ProtoContractAttribute;
 using MemberAttribute = ProtoBuf.ProtoMemberAttribute;

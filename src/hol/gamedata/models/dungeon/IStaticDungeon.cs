@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using mastermind.core.util;
 
 using mastermind.hol.gamedata.util;
-using mastermind.hol.gamedata.models.store;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models.hero;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Assets.Plugins.privevel.gamedata.models.events;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.common;
 

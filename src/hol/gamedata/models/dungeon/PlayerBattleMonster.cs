@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using mastermind.gamedata.models.environment;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.loot;
 using Newtonsoft.Json;

@@ -2,9 +2,6 @@ namespace mastermind.hol.gamedata.models.dungeon {
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using mastermind.core.interop.newtonsoft_json;
-	using mastermind.core.interop.protobuf_net;
-	using mastermind.core.stemming;
 	using mastermind.core.util;
 	using mastermind.hol.gamedata.models.battle;
 	using mastermind.hol.gamedata.models.common;

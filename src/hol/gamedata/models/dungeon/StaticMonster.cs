@@ -1,6 +1,5 @@
 namespace mastermind.hol.gamedata.models.dungeon {
 	using System.Collections.Generic;
-	using mastermind.core.interop.protobuf_net;
 	using mastermind.hol.gamedata.models.battle;
 	using mastermind.hol.gamedata.models.common;
 	using ProtoBuf;

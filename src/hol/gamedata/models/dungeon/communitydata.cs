@@ -2,29 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using Newtonsoft.Json;
-using com.mm.util;
-using com.mm.gamedata.entity;
 using System.Linq;
-using mm.gui;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models.common;
-using mastermind.ui.gui.util;
 using mastermind.hol.gamedata.models.battle;
-using mastermind.hol.gamedata.models.monster;
-using mastermind.hol.gamedata.models.@event;
-using mastermind.hol.gamedata.models.spell;
-using mastermind.hol.gamedata.models.unlockables;
-using mastermind.core.grid;
 using mastermind.hol.gamedata.models.loot;
-using mastermind.hol.gamedata.models.cooking;
-using mastermind.core.camera;
-using mastermind.hol.gamedata.models.currencyexchange;
-using mastermind.hol.gamedata.models.dailycontent;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.goal;
-using mastermind.hol.gamedata.models.monster.consumable;
-using mastermind.hol.gamedata.models.pet;
-using mastermind.ui.gui;
 
 namespace mastermind.hol.gamedata.models.dungeon
 {

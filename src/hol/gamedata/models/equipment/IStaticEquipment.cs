@@ -4,14 +4,13 @@ using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models.loot;
-using mastermind.hol.gamedata.models.store;
 
 namespace mastermind.hol.gamedata.models.equipment
 {
 	/// <summary>
 	/// Static equipment data; stats are stored for the minimum and maximum level.
 	/// </summary>
-	public interface IStaticEquipment : IHolModel, IStaticLevelBasedModel
+	public interface IStaticEquipment : IHolModel, IStaticModel, IStaticLevelBasedModel
 	{
 		// Static Data Accessors
 		List<StaticAffixGroup> Affixes { get; }

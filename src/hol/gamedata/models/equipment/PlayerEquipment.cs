@@ -16,7 +16,7 @@ namespace mastermind.hol.gamedata.models.equipment
 	/// Stats, level and affixes are all derived from the static record looked up by StaticId, so
 	/// StaticId must be set before any of them is read.
 	/// </summary>
-	public class PlayerEquipment : LevelBasedModel, IAffixProvider
+	public class PlayerEquipment : LevelBasedModel, IAffixProvider, IRemoteModel
 	{
 		public string Id { get; set; }
 		public int UniqueId { get; set; }

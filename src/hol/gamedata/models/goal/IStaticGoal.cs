@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using mastermind.hol.gamedata.util;
 
 using mastermind.hol.gamedata.models.common;
-using mastermind.hol.gamedata.models.store;
 using mastermind.hol.gamedata.models.requirement;
 using mastermind.hol.gamedata.models.battle;
 

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models.battle;
-using mastermind.hol.gamedata.models.buff;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.goal;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models.exceptions;
 using mastermind.hol.gamedata.models.property;
 using UnityEngine;
 

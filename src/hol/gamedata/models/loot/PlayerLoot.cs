@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using mastermind.core.util;
-using mastermind.hol.gamedata.interaction;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.equipment;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.gamedata.models.loot;
 using Newtonsoft.Json;
-using mastermind.hol.gamedata.models.user;
 using System.Linq;
 
 namespace mastermind.hol.gamedata.models.loot

@@ -133,7 +133,7 @@ namespace mastermind.hol.gamedata.models.notifications
     /// </summary>
     internal sealed class IanGroup : AbstractIan
     {
-        public IanGroup(IInAppNotification[] children)
+        public IanGroup(params IInAppNotification[] children)
         {
             Children = children;
             // Children must not be null, or the constructor and Count throw.

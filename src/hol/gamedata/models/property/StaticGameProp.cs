@@ -1,16 +1,8 @@
 using Newtonsoft.Json;
 using mastermind.core.util;
 using mastermind.core;
-using mastermind.core.framework.caps;
-using mastermind.hol.gamedata.models.achievement;
-using mastermind.hol.gamedata.models.buffs;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.dungeon;
-using mastermind.hol.gamedata.models.dungeon.rules;
-using mastermind.gamedata.models.event_;
-using mastermind.hol.gamedata.models.fx;
-using mastermind.hol.gamedata.models.player_level;
-using MiniJSON;
 using ProtoBuf;
 using mastermind.hol.gamedata.models.hero;
 

@@ -6,10 +6,8 @@ using mastermind.hol.gamedata.models.equipment;
 using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.gamedata.models.player;
-using MiniJSON;
 using Assets.Plugins.privevel.gamedata.models.guild;
 using System.Linq;
-using mastermind.hol.gamedata.models.skill;
 
 namespace mastermind.hol.gamedata.models.pvp {
 	/// <summary>

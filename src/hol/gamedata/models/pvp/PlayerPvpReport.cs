@@ -4,7 +4,6 @@ using mastermind.gamedata.models.castles;
 using mastermind.gamedata.models.harvester;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.player;
-using MiniJSON;
 
 namespace mastermind.hol.gamedata.models.pvp {
 	/// <summary>

@@ -2,14 +2,9 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using ProtoBuf;
 using mastermind.core.util;
-using mastermind.gamedata.models.activity;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.loot;
-using mastermind.gamedata.models.repeatable_goal;
-using mastermind.hol.gamedata.models.quest;
-using MiniJSON;
-using mastermind.hol.gamedata.models.achievement;
 
 namespace mastermind.hol.gamedata.models.pvp {
 	/// <summary>

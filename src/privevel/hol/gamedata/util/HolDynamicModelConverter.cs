@@ -3,12 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using privevel.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.common;
 using System.Reflection;
-using privevel.core.util;
-using privevel.hol.gamedata.models;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models;
 
-namespace privevel.hol.gamedata.util
+namespace mastermind.hol.gamedata.util
 {
     /// <summary>
     /// Serialises IDynamicModel types as one flat JSON object that merges declared public

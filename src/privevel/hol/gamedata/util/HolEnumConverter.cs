@@ -4,8 +4,8 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using privevel.core.util;
-namespace privevel.hol.gamedata.util
+using mastermind.core.util;
+namespace mastermind.hol.gamedata.util
 {
     /// <summary>
     /// Enum converter that writes [Flags] enums as arrays of names and reads names leniently,

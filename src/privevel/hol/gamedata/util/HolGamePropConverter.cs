@@ -1,12 +1,12 @@
 using Newtonsoft.Json;
 using System;
 using Newtonsoft.Json.Linq;
-using privevel.hol.gamedata.models.common;
-using privevel.core.util;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.property;
+using mastermind.hol.gamedata.models.common;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.property;
 
-namespace privevel.hol.gamedata.util
+namespace mastermind.hol.gamedata.util
 {
     /// <summary>
     /// Reads static game properties whose "Value" may arrive as any JSON type, keeping it only when
@@ -28,7 +28,7 @@ namespace privevel.hol.gamedata.util
         
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            var model = new privevel.hol.gamedata.models.property.StaticGamePropEntry();
+            var model = new mastermind.hol.gamedata.models.property.StaticGamePropEntry();
 
             // deserialize a stub class so we can infer the value type.
             var reconstituedModel = serializer.Deserialize<StaticGamePropEntryStub>(reader);
@@ -50,7 +50,7 @@ namespace privevel.hol.gamedata.util
         
         public override bool CanConvert(Type objectType)
         {
-            return objectType == typeof(privevel.hol.gamedata.models.property.StaticGamePropEntry);
+            return objectType == typeof(mastermind.hol.gamedata.models.property.StaticGamePropEntry);
         }
         
         /// <summary>

@@ -1,12 +1,12 @@
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.common;
-using privevel.core.util;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.common;
+using mastermind.core.util;
 using System;
 using ProtoBuf.Meta;
 using System.IO;
 using ProtoBuf;
 
-namespace privevel.hol.gamedata.util
+namespace mastermind.hol.gamedata.util
 {
     public class HolProtoDataProvider : HolDataProvider
     {

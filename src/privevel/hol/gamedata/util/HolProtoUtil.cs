@@ -1,4 +1,4 @@
-using privevel.hol.gamedata.models;
+using mastermind.hol.gamedata.models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,10 +7,10 @@ using System.IO;
 using ProtoBuf;
 using System.Reflection;
 using System.Diagnostics;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.property;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.property;
 
-namespace privevel.hol.gamedata.util
+namespace mastermind.hol.gamedata.util
 {
     /// <summary>
     /// Builds the protobuf-net runtime model from [ProtoContract] types once per process, before

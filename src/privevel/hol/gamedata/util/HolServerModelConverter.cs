@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 
-namespace privevel.hol.gamedata.util
+namespace mastermind.hol.gamedata.util
 {
     /// <summary>
     /// Json.NET converter for IRemoteModel that picks the concrete model class from the
@@ -17,79 +17,79 @@ namespace privevel.hol.gamedata.util
         /// </summary>
         private static readonly Dictionary<string, System.Type> ServerTypeLookup = new Dictionary<string, System.Type>()
         {
-			{"battle_reward", typeof(privevel.hol.gamedata.models.raidboss.BattleReward)},
-			{"command_response", typeof(privevel.hol.gamedata.models.net.CommandResponse)},
-			{"damage_contribution", typeof(privevel.hol.gamedata.models.raidboss.DamageContribution)},
-			{"defender_hero", typeof(privevel.hol.gamedata.models.hero.DefenderHero)},
-			{"dungeon_cooldown_info", typeof(privevel.hol.gamedata.models.dungeon.DungeonCooldownInfo)},
-			{"flash_info", typeof(privevel.gamedata.models.common.FlashInfo)},
-			{"game_metadata", typeof(privevel.hol.gamedata.models.GameMetadata)},
-			{"guild", typeof(privevel.hol.gamedata.models.guild.Guild)},
-			{"guild_goal", typeof(privevel.hol.gamedata.models.goal.GuildGoal)},
-			{"guild_goal_list", typeof(privevel.hol.gamedata.models.goal.GuildGoalList)},
-			{"guild_info", typeof(privevel.hol.gamedata.models.guild.GuildInfo)},
-			{"guild_info_list", typeof(privevel.hol.gamedata.models.guild.GuildInfoList)},
-			{"guild_leaderboard_status_list", typeof(privevel.hol.gamedata.models.leaderboard.GuildLeaderboardStatusList)},
-			{"guild_store", typeof(privevel.hol.gamedata.models.guild.GuildStore)},
-			{"guild_store_item", typeof(privevel.hol.gamedata.models.guild.GuildStoreItem)},
-			{"guild_wall", typeof(privevel.hol.gamedata.models.guild.GuildWall)},
-			{"guild_wall_post", typeof(privevel.hol.gamedata.models.guild.GuildWallPost)},
+			{"battle_reward", typeof(mastermind.hol.gamedata.models.raidboss.BattleReward)},
+			{"command_response", typeof(mastermind.hol.gamedata.models.net.CommandResponse)},
+			{"damage_contribution", typeof(mastermind.hol.gamedata.models.raidboss.DamageContribution)},
+			{"defender_hero", typeof(mastermind.hol.gamedata.models.hero.DefenderHero)},
+			{"dungeon_cooldown_info", typeof(mastermind.hol.gamedata.models.dungeon.DungeonCooldownInfo)},
+			{"flash_info", typeof(mastermind.gamedata.models.common.FlashInfo)},
+			{"game_metadata", typeof(mastermind.hol.gamedata.models.GameMetadata)},
+			{"guild", typeof(mastermind.hol.gamedata.models.guild.Guild)},
+			{"guild_goal", typeof(mastermind.hol.gamedata.models.goal.GuildGoal)},
+			{"guild_goal_list", typeof(mastermind.hol.gamedata.models.goal.GuildGoalList)},
+			{"guild_info", typeof(mastermind.hol.gamedata.models.guild.GuildInfo)},
+			{"guild_info_list", typeof(mastermind.hol.gamedata.models.guild.GuildInfoList)},
+			{"guild_leaderboard_status_list", typeof(mastermind.hol.gamedata.models.leaderboard.GuildLeaderboardStatusList)},
+			{"guild_store", typeof(mastermind.hol.gamedata.models.guild.GuildStore)},
+			{"guild_store_item", typeof(mastermind.hol.gamedata.models.guild.GuildStoreItem)},
+			{"guild_wall", typeof(mastermind.hol.gamedata.models.guild.GuildWall)},
+			{"guild_wall_post", typeof(mastermind.hol.gamedata.models.guild.GuildWallPost)},
 			{"item_rank", typeof(Assets.Plugins.privevel.gamedata.models.guild.GuildItemRank)},
-			{"koh_castle", typeof(privevel.hol.gamedata.models.castles.KohCastle)},
-			{"koh_castles", typeof(privevel.hol.gamedata.models.castles.KohCastles)},
+			{"koh_castle", typeof(mastermind.hol.gamedata.models.castles.KohCastle)},
+			{"koh_castles", typeof(mastermind.hol.gamedata.models.castles.KohCastles)},
 			{"koh_player_reward", typeof(Assets.Plugins.privevel.gamedata.models.castles.KohPlayerReward)},
-			{"koh_player_reward_list", typeof(privevel.hol.gamedata.models.castles.KohPlayerRewardList)},
-			{"koh_guild_ranking", typeof(privevel.hol.gamedata.models.castles.KohGuildRanking)},
-			{"leaderboard_item", typeof(privevel.hol.gamedata.models.leaderboard.LeaderboardItem)},
-			{"leaderboard_list", typeof(privevel.hol.gamedata.models.leaderboard.LeaderboardList)},
-			{"leaderboard_page", typeof(privevel.hol.gamedata.models.leaderboard.LeaderboardPage)},
-			{"leaderboard_status", typeof(privevel.hol.gamedata.models.leaderboard.LeaderboardStatus)},
-			{"player", typeof(privevel.hol.gamedata.models.player.Player)},
-			{"player_battle_monster", typeof(privevel.hol.gamedata.models.dungeon.PlayerBattleMonster)},
-			{"player_dungeon", typeof(privevel.hol.gamedata.models.dungeon.PlayerDungeon)},
-			{"player_dungeon_battle", typeof(privevel.hol.gamedata.models.dungeon.PlayerDungeonBattle)},
-			{"player_dungeon_list", typeof(privevel.hol.gamedata.models.dungeon.PlayerDungeonList)},
-			{"player_equipment", typeof(privevel.hol.gamedata.models.equipment.PlayerEquipment)},
-			{"player_equipment_list", typeof(privevel.hol.gamedata.models.equipment.PlayerEquipmentList)},
-			{"player_goal", typeof(privevel.hol.gamedata.models.goal.PlayerGoal)},
-			{"player_goal_list", typeof(privevel.hol.gamedata.models.goal.PlayerGoalList)},
-			{"player_harvester_battle_list_item", typeof(privevel.gamedata.models.harvester.PlayerHarvesterBattleListItem)},
-			{"player_harvester_pvp_match", typeof(privevel.gamedata.models.harvester.PlayerHarvesterPvPMatch)},
-			{"player_harvester_pvp_match_list", typeof(privevel.gamedata.models.harvester.PlayerHarvesterPvpMatchList)},
-			{"player_hero", typeof(privevel.hol.gamedata.models.hero.PlayerHero)},
-			{"player_hero_list", typeof(privevel.hol.gamedata.models.hero.PlayerHeroList)},
-			{"player_info", typeof(privevel.hol.gamedata.models.player.PlayerInfo)},
-			{"player_item", typeof(privevel.hol.gamedata.models.item.PlayerItem)},
-			{"player_item_list", typeof(privevel.hol.gamedata.models.item.PlayerItemList)},
-			{"player_leaderboard_reward", typeof(privevel.hol.gamedata.models.leaderboard.PlayerLeaderboardReward)},
-			{"player_leaderboard_status_list", typeof(privevel.hol.gamedata.models.leaderboard.PlayerLeaderboardStatusList)},
-			{"player_loot", typeof(privevel.hol.gamedata.models.loot.PlayerLoot)},
-			{"player_harvester", typeof(privevel.gamedata.models.harvester.PlayerHarvester)},
-			{"player_harvester_list", typeof(privevel.hol.gamedata.models.harvester.PlayerHarvesterList)},
-			{"player_pvp_battle", typeof(privevel.hol.gamedata.models.pvp.PlayerPvpBattle)},
-			{"player_pvp_report", typeof(privevel.hol.gamedata.models.pvp.PlayerPvpReport)},
-			{"player_pvp_report_list", typeof(privevel.hol.gamedata.models.pvp.PlayerPvpReportList)},
-			{"player_raid_boss_dungeon", typeof(privevel.hol.gamedata.models.raidboss.PlayerRaidBossDungeon)},
-			{"player_raid_boss_battle", typeof(privevel.hol.gamedata.models.raidboss.PlayerRaidBossBattle)},
-			{"pubnub_channels", typeof(privevel.hol.gamedata.models.chat.PubnubChannels)},
-			{"purchase_dungeon", typeof(privevel.hol.gamedata.models.dungeon.PurchaseDungeonInfo)},
-			{"raid_boss_battle", typeof(privevel.hol.gamedata.models.raidboss.RaidBossBattle)},
-			{"raid_boss_dungeon", typeof(privevel.hol.gamedata.models.raidboss.RaidBossDungeon)},
-			{"raid_boss_dungeon_list", typeof(privevel.hol.gamedata.models.raidboss.RaidBossDungeonList)},
-			{"raid_boss_monster", typeof(privevel.hol.gamedata.models.raidboss.RaidBossMonster)},
-			{"salvage_loot_info", typeof(privevel.gamedata.models.common.SalvageLootInfo)},
-			{"state_change", typeof(privevel.gamedata.models.common.StateChange)},
+			{"koh_player_reward_list", typeof(mastermind.hol.gamedata.models.castles.KohPlayerRewardList)},
+			{"koh_guild_ranking", typeof(mastermind.hol.gamedata.models.castles.KohGuildRanking)},
+			{"leaderboard_item", typeof(mastermind.hol.gamedata.models.leaderboard.LeaderboardItem)},
+			{"leaderboard_list", typeof(mastermind.hol.gamedata.models.leaderboard.LeaderboardList)},
+			{"leaderboard_page", typeof(mastermind.hol.gamedata.models.leaderboard.LeaderboardPage)},
+			{"leaderboard_status", typeof(mastermind.hol.gamedata.models.leaderboard.LeaderboardStatus)},
+			{"player", typeof(mastermind.hol.gamedata.models.player.Player)},
+			{"player_battle_monster", typeof(mastermind.hol.gamedata.models.dungeon.PlayerBattleMonster)},
+			{"player_dungeon", typeof(mastermind.hol.gamedata.models.dungeon.PlayerDungeon)},
+			{"player_dungeon_battle", typeof(mastermind.hol.gamedata.models.dungeon.PlayerDungeonBattle)},
+			{"player_dungeon_list", typeof(mastermind.hol.gamedata.models.dungeon.PlayerDungeonList)},
+			{"player_equipment", typeof(mastermind.hol.gamedata.models.equipment.PlayerEquipment)},
+			{"player_equipment_list", typeof(mastermind.hol.gamedata.models.equipment.PlayerEquipmentList)},
+			{"player_goal", typeof(mastermind.hol.gamedata.models.goal.PlayerGoal)},
+			{"player_goal_list", typeof(mastermind.hol.gamedata.models.goal.PlayerGoalList)},
+			{"player_harvester_battle_list_item", typeof(mastermind.gamedata.models.harvester.PlayerHarvesterBattleListItem)},
+			{"player_harvester_pvp_match", typeof(mastermind.gamedata.models.harvester.PlayerHarvesterPvPMatch)},
+			{"player_harvester_pvp_match_list", typeof(mastermind.gamedata.models.harvester.PlayerHarvesterPvpMatchList)},
+			{"player_hero", typeof(mastermind.hol.gamedata.models.hero.PlayerHero)},
+			{"player_hero_list", typeof(mastermind.hol.gamedata.models.hero.PlayerHeroList)},
+			{"player_info", typeof(mastermind.hol.gamedata.models.player.PlayerInfo)},
+			{"player_item", typeof(mastermind.hol.gamedata.models.item.PlayerItem)},
+			{"player_item_list", typeof(mastermind.hol.gamedata.models.item.PlayerItemList)},
+			{"player_leaderboard_reward", typeof(mastermind.hol.gamedata.models.leaderboard.PlayerLeaderboardReward)},
+			{"player_leaderboard_status_list", typeof(mastermind.hol.gamedata.models.leaderboard.PlayerLeaderboardStatusList)},
+			{"player_loot", typeof(mastermind.hol.gamedata.models.loot.PlayerLoot)},
+			{"player_harvester", typeof(mastermind.gamedata.models.harvester.PlayerHarvester)},
+			{"player_harvester_list", typeof(mastermind.hol.gamedata.models.harvester.PlayerHarvesterList)},
+			{"player_pvp_battle", typeof(mastermind.hol.gamedata.models.pvp.PlayerPvpBattle)},
+			{"player_pvp_report", typeof(mastermind.hol.gamedata.models.pvp.PlayerPvpReport)},
+			{"player_pvp_report_list", typeof(mastermind.hol.gamedata.models.pvp.PlayerPvpReportList)},
+			{"player_raid_boss_dungeon", typeof(mastermind.hol.gamedata.models.raidboss.PlayerRaidBossDungeon)},
+			{"player_raid_boss_battle", typeof(mastermind.hol.gamedata.models.raidboss.PlayerRaidBossBattle)},
+			{"pubnub_channels", typeof(mastermind.hol.gamedata.models.chat.PubnubChannels)},
+			{"purchase_dungeon", typeof(mastermind.hol.gamedata.models.dungeon.PurchaseDungeonInfo)},
+			{"raid_boss_battle", typeof(mastermind.hol.gamedata.models.raidboss.RaidBossBattle)},
+			{"raid_boss_dungeon", typeof(mastermind.hol.gamedata.models.raidboss.RaidBossDungeon)},
+			{"raid_boss_dungeon_list", typeof(mastermind.hol.gamedata.models.raidboss.RaidBossDungeonList)},
+			{"raid_boss_monster", typeof(mastermind.hol.gamedata.models.raidboss.RaidBossMonster)},
+			{"salvage_loot_info", typeof(mastermind.gamedata.models.common.SalvageLootInfo)},
+			{"state_change", typeof(mastermind.gamedata.models.common.StateChange)},
 
 			// reward types
-			{"currency_earned", typeof(privevel.gamedata.models.common.CurrencyEarned)},
-			{"item_earned", typeof(privevel.gamedata.models.common.ItemEarned)},
-			{"equipment_earned", typeof(privevel.gamedata.models.common.EquipmentEarned)},
-			{"resource_earned", typeof(privevel.gamedata.models.common.ResourceEarned)},
-            {"user", typeof(privevel.hol.gamedata.models.common.User)},
-			{"user_list", typeof(privevel.hol.gamedata.models.common.UserList)},
-			{"player_chat_block_list", typeof(privevel.hol.gamedata.models.player.PlayerChatBlockList)},
-			{"blocked_player", typeof(privevel.hol.gamedata.models.player.BlockedPlayer)},
-			{"profanity_pattern", typeof(privevel.hol.gamedata.models.player.ProfanityPattern)},
+			{"currency_earned", typeof(mastermind.gamedata.models.common.CurrencyEarned)},
+			{"item_earned", typeof(mastermind.gamedata.models.common.ItemEarned)},
+			{"equipment_earned", typeof(mastermind.gamedata.models.common.EquipmentEarned)},
+			{"resource_earned", typeof(mastermind.gamedata.models.common.ResourceEarned)},
+            {"user", typeof(mastermind.hol.gamedata.models.common.User)},
+			{"user_list", typeof(mastermind.hol.gamedata.models.common.UserList)},
+			{"player_chat_block_list", typeof(mastermind.hol.gamedata.models.player.PlayerChatBlockList)},
+			{"blocked_player", typeof(mastermind.hol.gamedata.models.player.BlockedPlayer)},
+			{"profanity_pattern", typeof(mastermind.hol.gamedata.models.player.ProfanityPattern)},
         };
         
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
@@ -129,7 +129,7 @@ namespace privevel.hol.gamedata.util
             if (clientType != null && ServerTypeLookup.ContainsKey(clientType)) type = ServerTypeLookup[clientType];
             if (type == null)
             {
-                if (clientType != null) privevel.core.util.Logger.Warn("Unknown client type: {0}", clientType);
+                if (clientType != null) mastermind.core.util.Logger.Warn("Unknown client type: {0}", clientType);
                 // With no usable tag the declared type is used; when that is the IRemoteModel
                 // interface, CreateInstance throws MissingMethodException and the catch below
                 // supplies a RemoteModel.
@@ -146,7 +146,7 @@ namespace privevel.hol.gamedata.util
             catch (MissingMethodException)
             {
                 // the model didn't have a default constructor
-                instance = Activator.CreateInstance(typeof(privevel.hol.gamedata.models.common.RemoteModel));
+                instance = Activator.CreateInstance(typeof(mastermind.hol.gamedata.models.common.RemoteModel));
             }
             // A fresh reader over the buffered JObject is needed because the original reader has
             // already moved past the object.
@@ -162,7 +162,7 @@ namespace privevel.hol.gamedata.util
         {
             // Matches only the IRemoteModel interface itself, not classes implementing it, so
             // properties typed as concrete models bypass the tag lookup.
-            return objectType == typeof(privevel.hol.gamedata.models.common.IRemoteModel);
+            return objectType == typeof(mastermind.hol.gamedata.models.common.IRemoteModel);
         }
 
     }

@@ -1,6 +1,6 @@
-using privevel.core.util;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.common;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 
-namespace privevel.hol.gamedata.util
+namespace mastermind.hol.gamedata.util
 {
     /// <summary>
     /// Static data provider backed by a SQLite file, caching fetched rows per type and id.

@@ -1,7 +1,6 @@
 using mastermind.core.util;
 using mastermind.hol.battlesim.commands.character;
 using mastermind.hol.battlesim.commands.common;
-using mastermind.hol.battlesim.commands.task;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.property;

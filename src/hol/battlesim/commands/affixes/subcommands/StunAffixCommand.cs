@@ -1,6 +1,5 @@
 using mastermind.hol.battlesim.commands.character;
 using mastermind.hol.battlesim.commands.common;
-using mastermind.hol.battlesim.commands.task;
 using mastermind.hol.battlesim.model;
 
 namespace mastermind.hol.battlesim.commands.affixes.subcommands

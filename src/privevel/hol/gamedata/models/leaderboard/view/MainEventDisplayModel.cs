@@ -1,20 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.goal;
-using privevel.hol.gamedata.models.guild;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.goal;
+using mastermind.hol.gamedata.models.guild;
 using Assets.Plugins.privevel.gamedata.models.leaderboard.view;
-using privevel.hol.gamedata.models.leaderboard;
-using privevel.hol.gamedata.models.localization;
-using privevel.core.test;
-using privevel.core.util;
-using privevel.hol.gamedata.models.property;
-using privevel.hol.gamedata.util;
+using mastermind.hol.gamedata.models.leaderboard;
+using mastermind.hol.gamedata.models.localization;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models.property;
+using mastermind.hol.gamedata.util;
 using System.Collections;
 
 
-namespace privevel.hol.gamedata.models.leaderboard.view
+namespace mastermind.hol.gamedata.models.leaderboard.view
 {
     /// <summary>
     /// One run of a static leaderboard, keyed by its start time. It merges the guild final status,

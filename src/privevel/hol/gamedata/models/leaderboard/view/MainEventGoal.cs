@@ -1,10 +1,9 @@
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.goal;
-using privevel.hol.gamedata.models.localization;
-using privevel.core.test;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.goal;
+using mastermind.hol.gamedata.models.localization;
 using UnityEngine;
 
-namespace privevel.hol.gamedata.models.leaderboard.view
+namespace mastermind.hol.gamedata.models.leaderboard.view
 {
     /// <summary>
     /// Pairs a chain goal definition with the player's or guild's progress. Progress is null when

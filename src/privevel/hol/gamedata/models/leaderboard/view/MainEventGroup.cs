@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using Assets.Plugins.privevel.gamedata.models.leaderboard.view;
-using privevel.hol.gamedata.models.goal;
-using privevel.hol.gamedata.models.leaderboard;
-using privevel.core.test;
+using mastermind.hol.gamedata.models.goal;
+using mastermind.hol.gamedata.models.leaderboard;
 
-namespace privevel.hol.gamedata.models.leaderboard.view
+namespace mastermind.hol.gamedata.models.leaderboard.view
 {
     /// <summary>
     /// Holds every run of one static leaderboard, keyed by Unix start time. A run is created on

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using privevel.hol.gamedata.models.goal;
-using privevel.core.test;
+using mastermind.hol.gamedata.models.goal;
 
-namespace privevel.hol.gamedata.models.leaderboard.view
+namespace mastermind.hol.gamedata.models.leaderboard.view
 {
     /// <summary>
     /// Static entry point. It maps each static leaderboard to its group and refreshes all groups
@@ -148,7 +147,7 @@ namespace privevel.hol.gamedata.models.leaderboard.view
                         // The run's start is found from the goal's activation time, so goals
                         // create the run they belong to. This assumes every goal leaderboard has a
                         // group.
-                        _eventGroups[staticLb].EnsureEventExists(staticLb.GetStartDate(new privevel.core.util.MmDateTime(goal.TimeActivated)).UnixTime);
+                        _eventGroups[staticLb].EnsureEventExists(staticLb.GetStartDate(new mastermind.core.util.MmDateTime(goal.TimeActivated)).UnixTime);
                     }
                 }
             }

@@ -1,6 +1,5 @@
-using privevel.core.test;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.leaderboard;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.leaderboard;
 
 namespace Assets.Plugins.privevel.gamedata.models.leaderboard.view
 {

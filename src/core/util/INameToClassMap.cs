@@ -1,0 +1,7 @@
+namespace mastermind.core.util
+{
+	public interface INameToClassMap
+	{
+		T InstanceForName<T>(object key);
+	}
+}

@@ -1,0 +1,6 @@
+namespace mastermind.gamedata.models.common
+{
+	public interface IFlashInfoEarnedItem
+	{
+	}
+}

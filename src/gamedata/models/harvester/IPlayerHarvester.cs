@@ -1,0 +1,6 @@
+namespace mastermind.gamedata.models.harvester
+{
+	public interface IPlayerHarvester
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using mastermind.hol.gamedata.models.common;
+
+namespace mastermind.gamedata.models.pvp_fake_player
+{
+	public interface IStaticPvpFakePlayer : IHolModel, IStaticModel
+	{
+	}
+}

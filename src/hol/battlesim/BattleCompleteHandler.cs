@@ -1,0 +1,4 @@
+namespace mastermind.hol.battlesim
+{
+	public delegate void BattleCompleteHandler();
+}

@@ -1,0 +1,9 @@
+namespace mastermind.hol.battlesim.commands.affixes
+{
+	public enum AffixCommandState
+	{
+		None,
+		Updating,
+		Completed
+	}
+}

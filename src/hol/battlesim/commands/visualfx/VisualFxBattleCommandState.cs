@@ -1,0 +1,9 @@
+namespace mastermind.hol.battlesim.commands.visualfx
+{
+	public enum VisualFxBattleCommandState
+	{
+		None,
+		Started,
+		Completed
+	}
+}

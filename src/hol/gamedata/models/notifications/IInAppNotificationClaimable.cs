@@ -1,0 +1,6 @@
+namespace mastermind.hol.gamedata.models.notifications
+{
+	public interface IInAppNotificationClaimable : IInAppNotification
+	{
+	}
+}
