@@ -19,13 +19,14 @@ namespace mastermind.core.util
 		}
 
 		/// <summary>
-		/// Reads the encrypted file, or the plain one where only that exists.
+		/// Reads the encrypted file, or the plain one where only that exists; empty when neither
+		/// does.
 		/// </summary>
 		public static string ReadEncrypted(string path)
 		{
-			if (!File.Exists(EncryptedPath(path)) && File.Exists(path))
+			if (!File.Exists(EncryptedPath(path)))
 			{
-				return File.ReadAllText(path);
+				return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
 			}
 			byte[] data = File.ReadAllBytes(EncryptedPath(path));
 			return Encoding.UTF8.GetString(CryptoUtil.Decrypt(data, Key(path)));

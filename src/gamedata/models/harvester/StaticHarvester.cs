@@ -15,6 +15,7 @@ namespace mastermind.gamedata.models.harvester
     /// Static harvester data; the two location lists are resolved from their id lists unless a list
     /// has been assigned directly.
     /// </summary>
+    [ProtoContract]
     public class StaticHarvester : StaticLimitedModel, IStaticHarvester
     {
         /// <summary>

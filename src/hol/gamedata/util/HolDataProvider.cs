@@ -102,6 +102,11 @@ namespace mastermind.hol.gamedata.util
 
         public virtual List<T> GetWhere<T>(Expression<Func<T, bool>> predicate) where T : class, IStaticModel
         {
+            Dictionary<int, IStaticModel> lookup;
+            if (_objectLookup.TryGetValue(typeof(T), out lookup))
+            {
+                return lookup.Values.OfType<T>().Where(predicate.Compile()).ToList();
+            }
             return new List<T>();
         }
 

@@ -45,6 +45,8 @@ namespace mastermind.hol.gamedata.models.common
     [ProtoInclude(136, typeof(global::mastermind.hol.gamedata.models.dungeon_tips.StaticDungeonTip))]
     [ProtoInclude(138, typeof(global::mastermind.gamedata.models.castles.StaticKohCastle))]
     [ProtoInclude(140, typeof(global::mastermind.hol.gamedata.models.castles.StaticKohAffix))]
+    [ProtoInclude(141, typeof(global::mastermind.gamedata.models.vip_level.StaticVipLevel))]
+    [ProtoInclude(142, typeof(global::mastermind.hol.gamedata.models.localization.StaticTranslation))]
     public class StaticModel : IHolModel, IStaticModel
     {
         // Field numbers 1 to 3 are shared by every subtype through inheritance, so subtypes must

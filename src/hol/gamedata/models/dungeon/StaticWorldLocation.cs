@@ -5,12 +5,10 @@ using mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.dungeon
 {
-	/// <summary>
-	/// Has no ProtoContract attribute, so protobuf-net does not serialize Position through this
-	/// type's own members.
-	/// </summary>
+	[ProtoContract]
 	public class StaticWorldLocation : StaticModel, IStaticWorldLocation
 	{
+        [ProtoMember(1)]
         public MMVector3 Position { get; set; }
 
 		public StaticWorldLocation()

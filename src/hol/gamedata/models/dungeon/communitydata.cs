@@ -12,6 +12,7 @@ using mastermind.hol.gamedata.models.goal;
 
 namespace mastermind.hol.gamedata.models.dungeon
 {
+	[ProtoBuf.ProtoContract]
 	public class StaticAct : StaticModel, IStaticAct
 	{
 		private readonly ModelValueCache _rarityCache = new ModelValueCache();
