@@ -53,6 +53,7 @@ namespace mastermind.hol.gamedata.models
             if (StaticGameProp.LocalizationEnabled)
             {
                 translations = _dataProvider.GetWhere<StaticTranslation>(x => true);
+                StaticTranslation.AddCultureInfos(translations);
             }
             MapLocalization(localizations, translations);
 

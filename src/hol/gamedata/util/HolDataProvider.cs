@@ -102,7 +102,8 @@ namespace mastermind.hol.gamedata.util
 
         public virtual List<T> GetWhere<T>(Expression<Func<T, bool>> predicate) where T : class, IStaticModel
         {
-            return new List<T>();
+            Dictionary<int, IStaticModel> lookup;
+            return _objectLookup.TryGetValue(typeof(T), out lookup) ? lookup.Values.OfType<T>().Where(predicate.Compile()).ToList() : new List<T>();
         }
 
         private void AddLookup(Type t, List<IStaticModel> data)

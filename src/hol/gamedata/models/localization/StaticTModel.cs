@@ -45,6 +45,14 @@ namespace mastermind.hol.gamedata.models.localization
         }
 
         /// <summary>
+        /// Registers again the cultures of rows read before the set was last cleared.
+        /// </summary>
+        public static void AddCultureInfos(List<StaticTranslation> translations)
+        {
+            translations.ForEach(x => x.Keys.ForEach(key => _cultureInfos.Add(new CultureInfo(key))));
+        }
+
+        /// <summary>
         /// Returns a copy, so callers cannot change the shared set.
         /// </summary>
         public static List<CultureInfo> CultureInfos()

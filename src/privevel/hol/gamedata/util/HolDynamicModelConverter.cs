@@ -50,7 +50,7 @@ namespace mastermind.hol.gamedata.util
             
             foreach (var key in model.Keys)
             {
-                var prop = objectType.GetProperty(key); 
+                var prop = objectType.GetProperty(key) ?? objectType.GetProperty(key.KeyToTitleCase());
                 if (prop != null)
                 {
                     if (prop.CanWrite) {
