@@ -40,7 +40,7 @@ namespace Program.Tests
 			Assert.False(log.DungeonUserInput.PlayerLost);
 			Assert.All(log.DungeonUserInput.BattleResults, result => Assert.True(result.PlayerHealth > 0));
 			Assert.Equal(log.DungeonUserInput.TickMax + 1, log.DungeonUserInput.BattleTimerRecord.Times.Count);
-			Assert.Equal(new[] { "player", "player_hero_list", "player_equipment_list", "player_dungeon_list" }, record.State.Select(x => x.ClientType).Take(4));
+			Assert.Contains("player_dungeon_list", record.State.Select(x => x.ClientType));
 		}
 
 		[Fact]

@@ -85,6 +85,8 @@ namespace mastermind.gamedata.models.harvester
         /// Once set to a non-null list, the setter's value wins over HarvestableWorldLocationIds;
         /// setting null goes back to the lookup.
         /// </summary>
+        [JsonIgnore]
+        [ProtoIgnore]
         public List<IStaticWorldLocation> HarvestableWorldLocations
         {
             // Without an override, each read does a fresh lookup, so later changes to the ids are
@@ -100,6 +102,8 @@ namespace mastermind.gamedata.models.harvester
         /// <summary>
         /// Same override rule as HarvestableWorldLocations, applied to AttackableWorldLocationIds.
         /// </summary>
+        [JsonIgnore]
+        [ProtoIgnore]
         public List<IStaticWorldLocation> AttackableWorldLocations
         {
             get { return _attackableWorldLocations ?? StaticDataModel.Instance.GetWhereIdIn<IStaticWorldLocation>(AttackableWorldLocationIds); }

@@ -20,15 +20,6 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 		public List<LeaderboardTierLootReward> LootRewards = new List<LeaderboardTierLootReward>();
 
 		
-		/// <summary>
-		/// Both caches are handed to every GetLootInCategory call and kept for the life of this
-		/// reward.
-		/// </summary>
-		private ModelValueListCache<IStaticLootCategory> _cacheValues1 = new ModelValueListCache<IStaticLootCategory>();
-
-		
-		private ModelValueListCache<IStaticLoot> _cacheValues2 = new ModelValueListCache<IStaticLoot>();
-		
 		public MainEventReward()
 		{
 		}
@@ -95,7 +86,7 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 			List<IStaticLoot> staticLoots = new List<IStaticLoot>();
 			foreach (LeaderboardTierLootReward lootReward in LootRewards)
 			{
-				staticLoots.AddRange(StaticLootCategory.GetLootInCategory(lootReward.StaticLootGroupCategoryId, this._cacheValues1, this._cacheValues2));
+				staticLoots.AddRange(StaticLootCategory.GetLootInCategory(lootReward.StaticLootGroupCategoryId));
 			}
 			// OrderBy is stable, so loot with equal DisplayOrder keeps its category order.
 			return staticLoots.OrderBy<IStaticLoot, int>((IStaticLoot x) => x.DisplayOrder).ToList<IStaticLoot>();
