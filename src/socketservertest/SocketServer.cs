@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.IO;
 
 #if NETFX_CORE
 using System.Net.Sockets;
@@ -58,7 +59,7 @@ namespace socketservertest
 			{
 				Logger.Log ("client - sending message: {0}", message);
 		
-				byte[] data = Encoding.ASCII.GetBytes (message);
+				byte[] data = Encoding.UTF8.GetBytes (message + "\n");
 					
     			NetworkStream stream = _client.GetStream ();
 				stream.Write(data, 0, data.Length);
@@ -103,7 +104,7 @@ namespace socketservertest
 				server.Start ();
 				
 				bool running = true;
-				System.Timers.Timer timeoutTimer = new System.Timers.Timer(timeoutSeconds * 1000);
+				System.Timers.Timer timeoutTimer = new System.Timers.Timer(Math.Min(timeoutSeconds * 1000.0, int.MaxValue));
 				timeoutTimer.Elapsed += 
 					(object sender, System.Timers.ElapsedEventArgs args) => 
 				{
@@ -117,7 +118,10 @@ namespace socketservertest
 				{
 					Logger.Log("host - waiting for connection...");
 					TcpClient client = server.AcceptTcpClient();
-					_connectedClients.Add(client);
+					lock (_connectedClients)
+					{
+						_connectedClients.Add(client);
+					}
 					
 					ThreadPool.QueueUserWorkItem (new WaitCallback (ProcessClientConnection), client);
 				}
@@ -143,19 +147,23 @@ namespace socketservertest
 		{
 			TcpClient tcpClient = (TcpClient)obj;
 			
-			byte[] buffer = new byte[BufferLengthBytes];
-			
 			Logger.Log ("host - client connected: {0}", tcpClient);
 
-			// Get a stream object for reading 				
-			NetworkStream stream = tcpClient.GetStream ();
+			// Get a stream object for reading; a client closed before this runs has none.
+			StreamReader reader;
+			try
+			{
+				reader = new StreamReader(tcpClient.GetStream (), Encoding.UTF8, false, BufferLengthBytes);
+			}
+			catch (Exception)
+			{
+				return;
+			}
 			
-			// Loop to receive all the data sent by the client.  
-			int i;
-			while ((i = stream.Read(buffer, 0, buffer.Length)) != 0) 
+			// Loop to receive all the data sent by the client, one message a line.  
+			string resultData;
+			while ((resultData = ReadMessage(reader)) != null) 
 			{   					
-				string resultData = System.Text.Encoding.ASCII.GetString(buffer, 0, i);
-				
 				// if anyone handles this message forward to them
 				if (MessageReceived != null)
 				{
@@ -170,7 +178,8 @@ namespace socketservertest
 			} 
 
  			Logger.Log ("client disconnected");
-			if (_connectedClients.Contains(tcpClient))
+			// Readers of several clients change the list at once, so each change holds it.
+			lock (_connectedClients)
 			{
                 _connectedClients.Remove(tcpClient);
 			}
@@ -178,16 +187,38 @@ namespace socketservertest
 
 		}
 
+		/// <summary>
+		/// A connection reset, or closed under the reader, ends like one that was shut.
+		/// </summary>
+		private static string ReadMessage(StreamReader reader)
+		{
+			try
+			{
+				return reader.ReadLine();
+			}
+			catch (IOException)
+			{
+				return null;
+			}
+			catch (InvalidOperationException)
+			{
+				return null;
+			}
+		}
+
 		private void BroadcastMessage(List<TcpClient> connectedClients, string message)
 		{
-			byte[] data = Encoding.ASCII.GetBytes (message);
+			byte[] data = Encoding.UTF8.GetBytes (message + "\n");
 
 			Logger.Log("sending message: {0} to {1} clients...", message, _connectedClients.Count);
-			foreach (TcpClient client in connectedClients) 
+			lock (connectedClients)
 			{
-				NetworkStream stream = client.GetStream ();
-				
-				stream.Write(data, 0, data.Length);
+				foreach (TcpClient client in connectedClients) 
+				{
+					NetworkStream stream = client.GetStream ();
+					
+					stream.Write(data, 0, data.Length);
+				}
 			}
 		}
 	}

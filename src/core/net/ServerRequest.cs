@@ -91,7 +91,7 @@ namespace mastermind.core.net
 			HttpWebRequest httpWebRequest = (HttpWebRequest)asyncResult.AsyncState;
 			try
 			{
-				Stream stream = httpWebRequest.GetRequestStream();
+				Stream stream = httpWebRequest.EndGetRequestStream(asyncResult);
 				WriteRequestStream(stream, httpWebRequest);
 			}
 			catch (Exception ex)
@@ -108,8 +108,11 @@ namespace mastermind.core.net
 			bool success = false;
 			try
 			{
-				
-				stream.WriteTimeout = 10000;
+				// Streams on this runtime may refuse timeouts; the request's ReadWriteTimeout holds then.
+				if (stream.CanTimeout)
+				{
+					stream.WriteTimeout = 10000;
+				}
 				stream.Write(_postBytes, 0, _postBytes.Length);
 				success = true;
 			}
@@ -197,7 +200,10 @@ namespace mastermind.core.net
 			try
 			{
 				responseStream = response.GetResponseStream();
-				responseStream.ReadTimeout = 10000;
+				if (responseStream.CanTimeout)
+				{
+					responseStream.ReadTimeout = 10000;
+				}
 				streamReader = new StreamReader(responseStream);
 				responseString = streamReader.ReadToEnd();
 			}
@@ -219,6 +225,16 @@ namespace mastermind.core.net
 			}
 			finally
             {
+				// Headers are copied before the response is closed, as a closed response refuses them.
+				Dictionary<string, string> headers = new Dictionary<string, string>();
+				if (response != null)
+				{		
+					foreach(string key in response.Headers.AllKeys)
+					{
+						headers.Add(key, response.Headers[key]);
+					}
+				}
+				
 				if(streamReader != null)
 				{
 					streamReader.Close();	
@@ -237,15 +253,6 @@ namespace mastermind.core.net
 				if (responseString != null)
 				{
 					success = true;
-				}
-				
-				Dictionary<string, string> headers = new Dictionary<string, string>();
-				if (response != null)
-				{		
-					foreach(string key in response.Headers.AllKeys)
-					{
-						headers.Add(key, response.Headers[key]);
-					}
 				}
 				
 				CallbackHandler(success, headers, responseString);

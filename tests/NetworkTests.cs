@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using mastermind.core.net;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.chat;
+using mastermind.hol.gamedata.util;
+using socketservertest;
+using Xunit;
+
+namespace Program.Tests
+{
+	public class NetworkTests
+	{
+		private static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		/// <summary>
+		/// The game server's stand-in: answers one request, and hands back "method type body".
+		/// </summary>
+		private static Task<string> ServeOnce(out string url, int status, string answer)
+		{
+			url = "http://127.0.0.1:" + FreePort() + "/";
+			var listener = new HttpListener();
+			listener.Prefixes.Add(url);
+			listener.Start();
+			return Task.Run(() =>
+			{
+				HttpListenerContext context = listener.GetContext();
+				string request = context.Request.HttpMethod + " " + context.Request.ContentType + " " + new StreamReader(context.Request.InputStream).ReadToEnd();
+				context.Response.StatusCode = status;
+				context.Response.Headers["X-Server"] = "stand-in";
+				byte[] body = Encoding.UTF8.GetBytes(answer);
+				context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+				listener.Stop();
+				return request;
+			});
+		}
+
+		private static (bool Success, Dictionary<string, string> Headers, string Body) Request(string url, string json)
+		{
+			var answer = new TaskCompletionSource<(bool, Dictionary<string, string>, string)>();
+			new ServerRequest().StartRequest(url, (success, headers, result) => answer.TrySetResult((success, headers, Encoding.UTF8.GetString(result))), new Dictionary<string, string>(), Encoding.UTF8.GetBytes(json));
+			Assert.True(answer.Task.Wait(15000), "no callback");
+			return answer.Task.Result;
+		}
+
+		private static void StartRelay(int port, int timeoutSeconds)
+		{
+			new Thread(() => new SocketServer(true, "127.0.0.1", port, timeoutSeconds).Start()) { IsBackground = true }.Start();
+			SpinWait.SpinUntil(() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(endPoint => endPoint.Port == port), 5000);
+		}
+
+		private static ChatManager ConnectChat()
+		{
+			var client = new SocketPubSubClient();
+			client.Initialize(null, null, null, new HolPubsubMessageMapping());
+			return new ChatManager(client);
+		}
+
+		[Fact]
+		public void ServerRequestPostsJsonAndCallsBackWithTheBodyAndHeaders()
+		{
+			string url;
+			Task<string> received = ServeOnce(out url, 200, "{\"success\":true}");
+
+			var answer = Request(url, "{\"command\":\"ping\"}");
+
+			Assert.True(answer.Success);
+			Assert.Equal("stand-in", answer.Headers["X-Server"]);
+			Assert.Equal("{\"success\":true}", answer.Body);
+			Assert.Equal("POST application/json {\"command\":\"ping\"}", received.Result);
+		}
+
+		[Fact]
+		public void ServerRequestCallsBackConnectionFailedOnARefusedPortOrAnErrorStatus()
+		{
+			var refused = Request("http://127.0.0.1:" + FreePort() + "/", "{}");
+			string url;
+			ServeOnce(out url, 500, "broken");
+			var failed = Request(url, "{}");
+
+			Assert.False(refused.Success);
+			Assert.Equal("CONNECTION_FAILED", refused.Body);
+			Assert.False(failed.Success);
+			Assert.Equal("CONNECTION_FAILED", failed.Body);
+		}
+
+		[Fact]
+		public void ChatThroughTheRelayReachesSubscribersOnlyMaskedAndFillsTheHistory()
+		{
+			// As the start's relay runs it: SocketPubSubClient always connects to port 13000.
+			StartRelay(13000, int.MaxValue);
+			RemoteDataModel.Instance.PubnubChannels = new PubnubChannels { WorldChannel = "world", GuildChannel = "guild-7", PlayerChannel = "player-bob" };
+			ChatManager bob = ConnectChat();
+			ChatManager alice = ConnectChat();
+			var received = new BlockingCollection<ChatMessage>();
+			bob.ChatMessageRecieved += (channel, messages) => messages.ForEach(received.Add);
+			bool subscribed = false;
+			bob.Subscribe(new List<string> { "guild-7", "player-bob" }, success => subscribed = success);
+			ChatNotificationProxy.Instance.Initialize(bob);
+
+			alice.Publish("world", new ChatMessage("world", "en", "a1", "alice", "AA", "hello world"), null);
+			alice.Publish("guild-7", new ChatMessage("guild-7", "en", "a1", "alice", "AA", "what the fuck " + new string('a', 200)), null);
+			alice.Publish("player-bob", new ChatMessage("player-bob", "en", "a1", "alice", "AA", "b1", "bob", "BB", "psst"), null, true);
+
+			ChatMessage guild, whisper;
+			Assert.True(received.TryTake(out guild, 5000));
+			Assert.True(received.TryTake(out whisper, 5000));
+			Assert.True(subscribed);
+			Assert.Equal("what the **** " + new string('a', 76), guild.Message);
+			Assert.Equal(ChannelType.Guild, bob.ChannelTypeForMessage(guild));
+			Assert.Equal("psst", whisper.Message);
+			Assert.Equal(ChannelType.Whisper, bob.ChannelTypeForMessage(whisper));
+			Assert.Empty(received);
+			List<ChatMessage> history = null;
+			bob.MessagesForChannels(new List<string> { "world", "guild-7" }, messages => history = messages);
+			Assert.Equal(new[] { "hello world", guild.Message }, history.Select(message => message.Message).OrderBy(text => text.Length));
+			Assert.Equal(guild.Message, ChatNotificationProxy.Instance.GuildChatMessages().Single().Message);
+			Assert.Equal("psst", ChatNotificationProxy.Instance.WhisperChatMessages().Single().Message);
+			alice.Close();
+			bob.Close();
+		}
+
+		[Fact]
+		public void RelayDeliversEachMessageWholeWhateverItsLengthOrScript()
+		{
+			int port = FreePort();
+			StartRelay(port, 60);
+			var listener = new SocketServer(false, "127.0.0.1", port, 0);
+			var received = new BlockingCollection<string>();
+			listener.MessageReceived += received.Add;
+			listener.Start();
+			var sender = new SocketServer(false, "127.0.0.1", port, 0);
+			sender.Start();
+			string longMessage = new string('x', 3000);
+
+			sender.PublishMessage("héllo 你好");
+			sender.PublishMessage(longMessage);
+
+			string first, second;
+			Assert.True(received.TryTake(out first, 5000));
+			Assert.True(received.TryTake(out second, 5000));
+			Assert.Equal("héllo 你好", first);
+			Assert.Equal(longMessage, second);
+			sender.Close();
+			listener.Close();
+		}
+
+		[Fact]
+		public void ServerLogsFromBeforeAndAfterAProviderIsRegisteredReachTheServerOnFlush()
+		{
+			string url;
+			Task<string> received = ServeOnce(out url, 200, "{}");
+			string configuredUrl = AppSettings.Instance.Settings.ServerUrl[0].Url;
+			AppSettings.Instance.Settings.ServerUrl[0].Url = url;
+			try
+			{
+				Logger.LogServer("before {0}", 1);
+				Logger.RegisterServerLogProvider(new ServerLogProvider());
+				Logger.ErrorServer("after {0}", 2);
+				Logger.Flush();
+
+				Assert.True(received.Wait(15000));
+				Assert.Matches("CLIENT_LOG.*before 1.*CLIENT_ERROR.*after 2", received.Result);
+			}
+			finally
+			{
+				Logger.RegisterServerLogProvider(null);
+				AppSettings.Instance.Settings.ServerUrl[0].Url = configuredUrl;
+			}
+		}
+	}
+}
