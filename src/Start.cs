@@ -13,6 +13,7 @@ using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using socketservertest;
 
 namespace mastermind
 {
@@ -41,7 +42,13 @@ namespace mastermind
 			{
 				return Replay(args[1], args.Length > 2 ? args[2] : "data") ? 0 : 1;
 			}
-			Console.WriteLine("usage: run <data folder> [record file] | replay <run record> [data folder]");
+			if (args.Length >= 3 && args[0] == "relay")
+			{
+				// Hosts the chat relay until the process is stopped.
+				new SocketServer(true, args[1], int.Parse(args[2]), int.MaxValue).Start();
+				return 0;
+			}
+			Console.WriteLine("usage: run <data folder> [record file] | replay <run record> [data folder] | relay <ip> <port>");
 			return 2;
 		}
 
