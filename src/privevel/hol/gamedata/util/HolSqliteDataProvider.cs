@@ -77,7 +77,7 @@ namespace mastermind.hol.gamedata.util
                 if (objTable != null)
                 {
                     string query = string.Format("SELECT * FROM {0} WHERE id={1}", objTable, id);
-                    var results = (IList)sqliteGenericFunc.Invoke(_sqliteDb, new object[] { query });
+                    var results = (IList)sqliteGenericFunc.Invoke(_sqliteDb, new object[] { query, null });
 
                     if (results.Count > 0)
                     {
@@ -107,9 +107,9 @@ namespace mastermind.hol.gamedata.util
             if (compiled != null)
             {
                 var query = compiled.ToQuery();
-                // Every matched row is cached by id; an existing cache entry is kept, not
-                // replaced.
-                var results = GetWhere<T>(query);
+                // Every matched row is cached by id; an existing cache entry is kept and handed
+                // back in place of the new row, so each id stays one object.
+                var results = GetWhere<T>(query, compiled.Args);
                 if (!_objectLookup.ContainsKey(typeof(T))) _objectLookup.Add(typeof(T), new Dictionary<int, IStaticModel>());
                 var lookup = _objectLookup[typeof(T)];
                 foreach (var item in results)
@@ -125,7 +125,7 @@ namespace mastermind.hol.gamedata.util
                 // provider's lookup.
                 if (results.Count > 0)
                 {
-                    return results;
+                    return results.Select(x => (T)lookup[x.Id]).ToList();
                 }
             }
             return base.GetWhere<T>(predicate);
@@ -169,14 +169,14 @@ namespace mastermind.hol.gamedata.util
         /// <summary>
         /// Runs raw SQL for the concrete type mapped to T and casts each row back to T.
         /// </summary>
-        private List<T> GetWhere<T>(string query) where T : class, IStaticModel
+        private List<T> GetWhere<T>(string query, List<object> args) where T : class, IStaticModel
         {
             var actualType = HolDataModel.TypeForInterface(typeof(T));
 
             var sqliteGetWhereFunc = typeof(SqliteDb).GetMethod("ExecuteQuery");
             var sqliteSubGetWhereFunc = sqliteGetWhereFunc.MakeGenericMethod(actualType);
 
-            var results = (IList)sqliteSubGetWhereFunc.Invoke(_sqliteDb, new object[] { query });
+            var results = (IList)sqliteSubGetWhereFunc.Invoke(_sqliteDb, new object[] { query, args });
 
             return results.Cast<T>().ToList();
         }
