@@ -176,12 +176,14 @@ namespace mastermind.hol.gamedata.models.events
 			{
 				return -1;
 			}
-			long index = Period(e) > TimeSpan.Zero ? (now - Start(e)).Ticks / Period(e).Ticks : 0;
-			while (index > 0 && !IsRun(e, index))
+			if (Period(e) <= TimeSpan.Zero)
 			{
-				index--;
+				return 0;
 			}
-			return index;
+			long index = (now - Start(e)).Ticks / Period(e).Ticks;
+			DateTime end = new MmDateTime(e.EventEndRecurringTime).DateTime;
+			// Past the recurring end, the latest run is the last one starting before it.
+			return end > Start(e) ? Math.Min(index, ((end - Start(e)).Ticks - 1) / Period(e).Ticks) : index;
 		}
 
 		private static DateTime? CurrentStart(IStaticEvent e, DateTime now)
