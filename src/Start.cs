@@ -3,13 +3,16 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets.Plugins.privevel.core.util;
+using mastermind.core.net;
 using mastermind.core.util;
 using mastermind.hol.battlesim;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.animation;
+using mastermind.hol.gamedata.models.chat;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.config;
+using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.gamedata.util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -28,9 +31,27 @@ namespace mastermind
 		public static int Main(string[] args)
 		{
 			MmDateTime.SetServerUnixNow(new MmDateTime(DateTime.UtcNow).UnixTime);
+			Logger.RegisterServerLogProvider(new ServerLogProvider());
+			try
+			{
+				return Command(args);
+			}
+			finally
+			{
+				Logger.Flush();
+			}
+		}
+
+		private static int Command(string[] args)
+		{
 			if (args.Length >= 2 && args[0] == "run")
 			{
 				var record = Run(args[1]);
+				if (record == null)
+				{
+					Console.WriteLine("the player has no active dungeon");
+					return 1;
+				}
 				string recordPath = args.Length > 2 ? args[2] : "run_record.json";
 				// The state is written as the server gave it.
 				var json = new JObject { { "log", record.Log }, { "state", JArray.Parse(File.ReadAllText(Path.Combine(args[1], "player.json"))) } };
@@ -48,17 +69,26 @@ namespace mastermind
 				new SocketServer(true, args[1], int.Parse(args[2]), int.MaxValue).Start();
 				return 0;
 			}
-			Console.WriteLine("usage: run <data folder> [record file] | replay <run record> [data folder] | relay <ip> <port>");
+			if (args.Length >= 2 && args[0] == "chat")
+			{
+				Chat(args[1], Console.In);
+				return 0;
+			}
+			Console.WriteLine("usage: run <data folder> [record file] | replay <run record> [data folder] | relay <ip> <port> | chat <data folder>");
 			return 2;
 		}
 
 		/// <summary>
-		/// Plays the active dungeon of data/player.json and returns its run record.
+		/// Plays the active dungeon of data/player.json and returns its run record, or null when
+		/// the player has none.
 		/// </summary>
 		public static ValidationRequest Run(string dataFolder, Action<BattleHost> onStart = null)
 		{
-			var state = JsonConvert.DeserializeObject<List<IRemoteModel>>(File.ReadAllText(Path.Combine(dataFolder, "player.json")), ServerJson());
-			LoadData(dataFolder, state);
+			var state = LoadData(dataFolder);
+			if (!RemoteDataModel.Instance.PlayerDungeonList.HasActiveDungeon())
+			{
+				return null;
+			}
 			AnimationDataModel.Instance = JsonConvert.DeserializeObject<AnimationDataModel>(File.ReadAllText(Path.Combine(dataFolder, "animation_data.json")));
 
 			var host = new BattleHost();
@@ -95,6 +125,37 @@ namespace mastermind
 				Console.WriteLine("battle {0}: {1}", i + 1, match ? "matches the record" : "differs from the record");
 			}
 			return allMatch && log.DungeonUserInput.PlayerLost == host.Runner.ValidationModel.DungeonUserInput.PlayerLost;
+		}
+
+		/// <summary>
+		/// Chats over the relay as the player of data/player.json: prints the messages received on
+		/// the player's channels, and publishes each line read on the guild channel.
+		/// </summary>
+		public static void Chat(string dataFolder, TextReader input)
+		{
+			LoadData(dataFolder);
+			var client = new SocketPubSubClient();
+			client.Initialize(null, null, null, new HolPubsubMessageMapping());
+			var chat = new ChatManager(client);
+			chat.ChatMessageRecieved += (channel, messages) => messages.ForEach(message =>
+				Console.WriteLine("[{0}] {1}: {2}", chat.ChannelTypeForMessage(message), message.SenderPlayerName, message.Message));
+			chat.Subscribe(new[] { ChannelType.World, ChannelType.Guild, ChannelType.Whisper }.Select(PubnubUtil.ChannelNameForType).ToList(), null);
+			ChatNotificationProxy.Instance.Initialize(chat);
+
+			var player = RemoteDataModel.Instance.Player;
+			string guildChannel = PubnubUtil.ChannelNameForType(ChannelType.Guild);
+			for (string line; (line = input.ReadLine()) != null;)
+			{
+				chat.Publish(guildChannel, new ChatMessage(guildChannel, LocalizationModel.Instance.CultureInfo.Name, player.Id, player.PlayerName, player.GetGuildTag(), line), null);
+			}
+			chat.Close();
+		}
+
+		private static List<IRemoteModel> LoadData(string dataFolder)
+		{
+			var state = JsonConvert.DeserializeObject<List<IRemoteModel>>(File.ReadAllText(Path.Combine(dataFolder, "player.json")), ServerJson());
+			LoadData(dataFolder, state);
+			return state;
 		}
 
 		private static void LoadData(string dataFolder, List<IRemoteModel> state)

@@ -44,6 +44,25 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void RunOnAPlayerWithNoActiveDungeonExitsNonZeroWithoutARecord()
+		{
+			string folder = TestSetup.NewPersistentDataPath();
+			foreach (var file in new[] { "game_model.json", "animation_data.json" })
+			{
+				File.Copy(Path.Combine(TestSetup.DataFolder, file), Path.Combine(folder, file));
+			}
+			var state = JArray.Parse(File.ReadAllText(Path.Combine(TestSetup.DataFolder, "player.json")));
+			foreach (var dungeon in state.Single(x => (string)x["client_type"] == "player_dungeon_list")["dungeons"])
+			{
+				dungeon["battles"] = new JArray();
+			}
+			File.WriteAllText(Path.Combine(folder, "player.json"), state.ToString());
+
+			Assert.Equal(1, Start.Main(new[] { "run", folder, Path.Combine(folder, "run_record.json") }));
+			Assert.False(File.Exists(Path.Combine(folder, "run_record.json")));
+		}
+
+		[Fact]
 		public void ReplayOfARunRecordEndsAsRecorded()
 		{
 			string recordPath = NewRecordPath();

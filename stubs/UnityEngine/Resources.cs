@@ -19,7 +19,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static string Folder { get; set; } =
-			Environment.GetEnvironmentVariable("RESOURCES_PATH") ?? Path.Combine(Directory.GetCurrentDirectory(), "resources");
+			Environment.GetEnvironmentVariable("RESOURCES_PATH") ?? Path.Combine(Directory.GetCurrentDirectory(), "data", "resources");
 
 		public static T Load<T>(string path) where T : class
 		{

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using System.Threading;
 using Newtonsoft.Json;
 using mastermind.core.util;
 
@@ -7,7 +8,7 @@ namespace mastermind.core.net
 {
 	/// <summary>
 	/// Keeps server log entries until Flush, which posts them as one JSON list to the first
-	/// server in AppSettings.
+	/// server in AppSettings and returns once the server has answered or the request has failed.
 	/// </summary>
 	public class ServerLogProvider : IServerLogProvider
 	{
@@ -35,7 +36,9 @@ namespace mastermind.core.net
 			if (entries.Count > 0)
 			{
 				byte[] postBytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(entries));
-				new ServerRequest().StartRequest(AppSettings.Instance.Settings.ServerUrl[0].Url, null, new Dictionary<string, string>(), postBytes);
+				var answered = new ManualResetEventSlim();
+				new ServerRequest().StartRequest(AppSettings.Instance.Settings.ServerUrl[0].Url, (success, headers, result) => answered.Set(), new Dictionary<string, string>(), postBytes);
+				answered.Wait();
 			}
 		}
 
