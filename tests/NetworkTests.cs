@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using mastermind.core.net;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.castles;
 using mastermind.hol.gamedata.models.chat;
 using mastermind.hol.gamedata.util;
 using socketservertest;
@@ -67,9 +68,9 @@ namespace Program.Tests
 			SpinWait.SpinUntil(() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(endPoint => endPoint.Port == port), 5000);
 		}
 
-		private static ChatManager ConnectChat()
+		private static ChatManager ConnectChat(out SocketPubSubClient client)
 		{
-			var client = new SocketPubSubClient();
+			client = new SocketPubSubClient();
 			client.Initialize(null, null, null, new HolPubsubMessageMapping());
 			return new ChatManager(client);
 		}
@@ -108,14 +109,18 @@ namespace Program.Tests
 			// As the start's relay runs it: SocketPubSubClient always connects to port 13000.
 			StartRelay(13000, int.MaxValue);
 			RemoteDataModel.Instance.PubnubChannels = new PubnubChannels { WorldChannel = "world", GuildChannel = "guild-7", PlayerChannel = "player-bob" };
-			ChatManager bob = ConnectChat();
-			ChatManager alice = ConnectChat();
+			SocketPubSubClient aliceClient;
+			ChatManager bob = ConnectChat(out _);
+			ChatManager alice = ConnectChat(out aliceClient);
 			var received = new BlockingCollection<ChatMessage>();
 			bob.ChatMessageRecieved += (channel, messages) => messages.ForEach(received.Add);
 			bool subscribed = false;
 			bob.Subscribe(new List<string> { "guild-7", "player-bob" }, success => subscribed = success);
 			ChatNotificationProxy.Instance.Initialize(bob);
 
+			// Other messages on a chat channel stay out of its history.
+			aliceClient.Publish("guild-7", new KohCastle { ClientType = "koh_castle", Channel = "guild-7" }, null);
+			aliceClient.Publish("guild-7", new PubSubMessage("guild-7") { ClientType = "unknown" }, null);
 			alice.Publish("world", new ChatMessage("world", "en", "a1", "alice", "AA", "hello world"), null);
 			alice.Publish("guild-7", new ChatMessage("guild-7", "en", "a1", "alice", "AA", "what the fuck " + new string('a', 200)), null);
 			alice.Publish("player-bob", new ChatMessage("player-bob", "en", "a1", "alice", "AA", "b1", "bob", "BB", "psst"), null, true);
@@ -139,7 +144,7 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void RelayDeliversEachMessageWholeWhateverItsLengthOrScript()
+		public void RelayDeliversEachMessageWholeWhateverItsLengthOrScriptAndDropsAResetClient()
 		{
 			int port = FreePort();
 			StartRelay(port, 60);
@@ -152,10 +157,14 @@ namespace Program.Tests
 			string longMessage = new string('x', 3000);
 
 			sender.PublishMessage("héllo 你好");
-			sender.PublishMessage(longMessage);
-
 			string first, second;
 			Assert.True(received.TryTake(out first, 5000));
+			// A client whose connection is reset before the relay reads from it.
+			var reset = new TcpClient("127.0.0.1", port) { LingerState = new LingerOption(true, 0) };
+			Thread.Sleep(100);
+			reset.Close();
+			sender.PublishMessage(longMessage);
+
 			Assert.True(received.TryTake(out second, 5000));
 			Assert.Equal("héllo 你好", first);
 			Assert.Equal(longMessage, second);
@@ -172,6 +181,8 @@ namespace Program.Tests
 			AppSettings.Instance.Settings.ServerUrl[0].Url = url;
 			try
 			{
+				// The start's commands leave their provider registered.
+				Logger.RegisterServerLogProvider(null);
 				Logger.LogServer("before {0}", 1);
 				Logger.RegisterServerLogProvider(new ServerLogProvider());
 				Logger.ErrorServer("after {0}", 2);

@@ -8,6 +8,7 @@ using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.events;
+using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models.property;
 using mastermind.hol.gamedata.util;
@@ -59,12 +60,11 @@ namespace Program.Tests
 			var provider = new HolProtoDataProvider().LoadString(HolProtoUtil.SerializeToString(model));
 
 			JObject sent = AsJson(model), received = AsJson(provider.DataModel);
-			foreach (var table in sent.Properties().Where(x => x.Name != "static_translations"))
+			foreach (var table in sent.Properties())
 			{
 				Assert.True(JToken.DeepEquals(table.Value, received[table.Name]), table.Name + " differs");
 			}
-			// A translation's strings are dynamic members, which protobuf does not carry.
-			Assert.Equal(model.StaticTranslations.Select(x => x.Key), provider.DataModel.StaticTranslations.Select(x => x.Key));
+			Assert.Contains("fr-FR", received["static_translations"][0].Value<JObject>().Properties().Select(x => x.Name));
 			Assert.Equal("Troll", provider.Get<IStaticMonster>(12).DisplayName);
 		}
 
@@ -79,6 +79,13 @@ namespace Program.Tests
 
 			Assert.Equal("Paladin", StaticDataModel.Instance.Get<IStaticHero>(1, cache).DisplayName);
 			Assert.Equal("v2", StaticDataModel.Instance.Version);
+
+			// A sorting cache gives its sorted list from the first call on.
+			var model = JObject.Parse(ModelJson);
+			model["static_goals"][0]["chain_step"] = 3;
+			StaticDataModel.Instance.PopulateStaticDataProvider(new HolJsonDataProvider().LoadString(model.ToString()), "v3");
+			Assert.Equal(new[] { 2, 1 }, StaticGoal.GetGoalChain(1).Select(x => x.Id));
+			Assert.Equal(new[] { 2, 1 }, StaticGoal.GetGoalChain(1).Select(x => x.Id));
 		}
 
 		[Fact]
@@ -100,6 +107,7 @@ namespace Program.Tests
 			Assert.False(events.IsActive("raid", at(-1)));
 			Assert.False(events.IsActive("raid", at(72)));
 			Assert.Equal(TimeSpan.MaxValue, events.GetTimeSpanTillStart("raid", at(72)));
+			Assert.Equal(TimeSpan.FromHours(2), events.GetDuration("raid", at(72)));
 			Assert.Equal(new[] { TimeSpan.FromHours(23), TimeSpan.FromHours(47) }, events.GetTimeSpanTillStartTimesInRange("raid", at(1), at(100)));
 			Assert.True(events.IsActive(""));
 			Assert.False(events.IsActive("unknown"));

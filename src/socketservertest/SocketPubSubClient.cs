@@ -110,9 +110,8 @@ namespace socketservertest
 				List<T> results = new List<T>();
 				foreach (SocketMessage message in _allMessages)
 				{
-					if (message.Channel == channelName)
+					if (message.Channel == channelName && PubSubMessageFromSocketMessage(message) is T pubSubMessage)
 					{
-						T pubSubMessage = (T)PubSubMessageFromSocketMessage(message);
 						results.Add(pubSubMessage);
 					}
 				}
@@ -130,9 +129,8 @@ namespace socketservertest
 				List<T> results = new List<T>();
 				foreach (SocketMessage message in _allMessages)
 				{
-					if (channelNames.Contains(message.Channel))
+					if (channelNames.Contains(message.Channel) && PubSubMessageFromSocketMessage(message) is T pubSubMessage)
 					{
-						T pubSubMessage = (T)PubSubMessageFromSocketMessage(message);
 						results.Add(pubSubMessage);
 					}
 				}

@@ -213,11 +213,20 @@ namespace socketservertest
 			Logger.Log("sending message: {0} to {1} clients...", message, _connectedClients.Count);
 			lock (connectedClients)
 			{
-				foreach (TcpClient client in connectedClients) 
+				foreach (TcpClient client in connectedClients.ToArray()) 
 				{
-					NetworkStream stream = client.GetStream ();
-					
-					stream.Write(data, 0, data.Length);
+					// A client whose connection was reset or closed is dropped.
+					try
+					{
+						NetworkStream stream = client.GetStream ();
+						
+						stream.Write(data, 0, data.Length);
+					}
+					catch (Exception e) when (e is IOException || e is InvalidOperationException)
+					{
+						connectedClients.Remove(client);
+						client.Close();
+					}
 				}
 			}
 		}

@@ -145,6 +145,7 @@ namespace mastermind.hol.gamedata.models
             if (cacheValues != null)
             {
                 cacheValues.Update(Version, CacheVersion, values);
+                return cacheValues.Values;
             }
 
             return values;

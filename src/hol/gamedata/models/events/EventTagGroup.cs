@@ -74,7 +74,8 @@ namespace mastermind.hol.gamedata.models.events
 		}
 
 		/// <summary>
-		/// Length of the run in progress, else of the next one; zero when there is neither.
+		/// Length of the run in progress, else of the next one, else of the latest one; zero when
+		/// no run is in progress, to come or over.
 		/// </summary>
 		public TimeSpan GetDuration(MmDateTime mmdt)
 		{
@@ -85,7 +86,12 @@ namespace mastermind.hol.gamedata.models.events
 				return Duration(current);
 			}
 			var upcoming = _events.Where(e => NextStart(e, now) != null).OrderBy(e => NextStart(e, now)).FirstOrDefault();
-			return upcoming != null ? Duration(upcoming) : TimeSpan.Zero;
+			if (upcoming != null)
+			{
+				return Duration(upcoming);
+			}
+			var latest = _events.Where(e => LastStartedIndex(e, now) >= 0).OrderBy(e => RunStart(e, LastStartedIndex(e, now))).LastOrDefault();
+			return latest != null ? Duration(latest) : TimeSpan.Zero;
 		}
 
 		/// <summary>

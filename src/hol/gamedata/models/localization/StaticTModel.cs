@@ -30,6 +30,16 @@ namespace mastermind.hol.gamedata.models.localization
 
         readonly Dictionary<string, string> _translationLookup;
 
+        /// <summary>
+        /// The texts by culture name, as protobuf carries them.
+        /// </summary>
+        [ProtoMember(2, IsRequired = false)]
+        [JsonIgnore]
+        public Dictionary<string, string> TranslationLookup
+        {
+            get { return _translationLookup; }
+        }
+
         public static CultureInfo DefaultCultureInfo = new CultureInfo("en-US");
         /// <summary>
         /// Static and shared by every instance, and it always contains DefaultCultureInfo.
