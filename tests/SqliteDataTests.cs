@@ -72,6 +72,9 @@ namespace Program.Tests
 			var groups = new List<int> { 111, 113 };
 			Assert.Equal(new[] { 111, 113 }, data.GetWhere<IStaticAffix>(x => groups.Contains(x.GroupId)).Select(x => x.GroupId).Distinct());
 			Assert.Equal(2, data.Count<IStaticDungeon>());
+			// A row whose column is NULL passes != and ! as it does from JSON.
+			Assert.Equal(new[] { 501, 502 }, data.GetWhere<IStaticDungeon>(x => x.LimitedTag != "summer").Select(x => x.Id));
+			Assert.Equal(new[] { 501, 502 }, data.GetWhere<IStaticDungeon>(x => !(x.LimitedTag == "summer")).Select(x => x.Id));
 			// A row found again is the cached object, as reference comparisons expect.
 			Assert.Same(knight, data.GetWhere<IStaticHero>(x => x.Name == "knight")[0]);
 

@@ -117,7 +117,8 @@ namespace Program.Tests
 		[Fact]
 		public void DeviceIdentifierIsOnePerEnvironmentKeptInItsStoreAndResetIsRefusedInProd()
 		{
-			TestSetup.NewPersistentDataPath();
+			// A damaged store reads as empty and is written over.
+			File.WriteAllText(Path.Combine(TestSetup.NewPersistentDataPath(), "persistent_store.json"), "not json");
 			var servers = AppSettings.Instance.Settings.ServerUrl;
 			var server = new ServerConfig { Name = "local", Url = "http://127.0.0.1:8080/" };
 			AppSettings.Instance.Settings.ServerUrl = new List<ServerConfig> { server };

@@ -33,13 +33,22 @@ namespace mastermind.core.util
 			}
 		}
 
+		/// <summary>
+		/// A missing or unreadable store reads as empty, so the next value written replaces it.
+		/// </summary>
 		private static Dictionary<string, string> Load()
 		{
 			lock (_fileLock)
 			{
-				return File.Exists(StorePath)
-					? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(StorePath))
-					: new Dictionary<string, string>();
+				try
+				{
+					return (File.Exists(StorePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(StorePath)) : null)
+						?? new Dictionary<string, string>();
+				}
+				catch (JsonException)
+				{
+					return new Dictionary<string, string>();
+				}
 			}
 		}
 	}

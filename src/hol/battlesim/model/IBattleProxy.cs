@@ -12,6 +12,10 @@ using UnityEngine;
 
 namespace mastermind.hol.battlesim.model 
 {
+	/// <summary>
+	/// Numeric values are serialized by protobuf as the Type field, so existing numbers must not be
+	/// renumbered or reused.
+	/// </summary>
 	public enum UserActionCommandType
 	{
 		None,

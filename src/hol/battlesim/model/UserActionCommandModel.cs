@@ -6,10 +6,6 @@ using ProtoBuf;
 namespace mastermind.hol.battlesim.model
 {
 	/// <summary>
-	/// Numeric values are serialized by protobuf as the Type field, so existing numbers must not be
-	/// renumbered or reused.
-	/// </summary>
-	/// <summary>
 	/// UserActionCommand is the minimum information we need to store
 	/// to describe a requested action from the user for a character to perform
 	/// - only sent to the server should we provide a data target (ITarget)

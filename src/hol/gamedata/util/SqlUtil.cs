@@ -10,13 +10,14 @@ namespace mastermind.hol.gamedata.util
     /// Compiles a predicate over a model to SQL: members of the model become columns, and every
     /// part that does not read the model (constants, captured locals, this. members) is evaluated
     /// and handed to SQLite as a parameter. Enums are compared by name, as the data holds them.
+    /// A NULL column passes != and ! as the model's default value does in memory.
     /// </summary>
     public static class SqlUtil
     {
         private static readonly Dictionary<ExpressionType, string> Operators = new Dictionary<ExpressionType, string>
         {
             { ExpressionType.AndAlso, "AND" }, { ExpressionType.OrElse, "OR" },
-            { ExpressionType.Equal, "=" }, { ExpressionType.NotEqual, "<>" },
+            { ExpressionType.Equal, "=" }, { ExpressionType.NotEqual, "IS NOT" },
             { ExpressionType.LessThan, "<" }, { ExpressionType.LessThanOrEqual, "<=" },
             { ExpressionType.GreaterThan, ">" }, { ExpressionType.GreaterThanOrEqual, ">=" },
         };
@@ -65,7 +66,7 @@ namespace mastermind.hol.gamedata.util
 
             if (expr.NodeType == ExpressionType.Not)
             {
-                return "NOT " + Compile(((UnaryExpression)expr).Operand, null, args, columns);
+                return "NOT IFNULL(" + Compile(((UnaryExpression)expr).Operand, null, args, columns) + ", 0)";
             }
 
             // list.Contains(x.Column) or Enumerable.Contains(list, x.Column)
