@@ -21,9 +21,6 @@ using System.Net.Sockets;
 using System.Net.Sockets;
 #endif
 
-using memoryStream=System.IO.MemoryStream;
-using streamReader=System.IO.StreamReader;
-
 namespace socketservertest
 {
 	public class SocketMessage
@@ -99,8 +96,7 @@ namespace socketservertest
 		private IPubSubMessage PubSubMessageFromSocketMessage(SocketMessage message)
 		{
 			JObject jObject = JObject.Parse(message.Payload);
-			IPubSubMessage psMessage = ParseJObject(_classMap, jObject);
-			return psMessage;
+			return ParseJObject(_classMap, jObject);
 		}
 
 		public void MessagesForChannel<T> (string channelName, int count, Action<bool, List<T>> callback) where T : IPubSubMessage
@@ -158,12 +154,7 @@ namespace socketservertest
 			bool sent = true;
 			try
 			{
-				_socketServer.PublishMessage(JsonConvert.SerializeObject(new SocketMessage() { Channel = channelName, Payload = JsonConvert.SerializeObject(message, 
-											                 								Formatting.None,
-											                 								new JsonSerializerSettings
-											                         						{
-																	 									NullValueHandling = NullValueHandling.Ignore
-											                         						})}, 
+				_socketServer.PublishMessage(JsonConvert.SerializeObject(new SocketMessage() { Channel = channelName, Payload = messageJson }, 
 											                 Formatting.None,
 											                 new JsonSerializerSettings
 											                         {
