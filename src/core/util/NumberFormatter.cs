@@ -24,17 +24,17 @@ namespace mastermind.core.util
                 }
             }
 
-            public static string Format(long num)
+            public static string Format(long number)
             {
                 // Smaller longs keep exact integer text; larger go through float and lose
                 // precision.
-                if (num >= 1e+09f)
+                if (number >= 1e+09f)
                 {
-                    return Format((float)num);
+                    return Format((float)number);
                 }
                 else
                 {
-                    return num.ToString();
+                    return number.ToString();
                 }
             }
         }
