@@ -72,7 +72,7 @@ namespace mastermind.core.util
         /// </summary>
         public static void SetServerUnixNow(int utcSecondsSinceEpoch)
         {
-            _serverDateTime = _epoch.AddSeconds((double)utcSecondsSinceEpoch);
+            _serverDateTime = _epoch.AddSeconds(utcSecondsSinceEpoch);
             if(_stopwatch != null)
             {
                 _stopwatch.Stop();
