@@ -15,12 +15,10 @@ namespace mastermind.core.util {
             if (!valid) {
                 return null;
             }
-            string json = null;
-            
             // The archive must contain game_model.json at its root, or ReadAllText throws.
             var filename = Path.Combine(outputDirectory, "game_model.json");
 
-            json = File.ReadAllText(filename);
+            string json = File.ReadAllText(filename);
             if (removeTemporaryFiles) {
                 File.Delete(filename);
             }

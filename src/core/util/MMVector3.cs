@@ -127,8 +127,7 @@ namespace mastermind.core.util
             {
                 return from;
             }
-            var final = from + (percent *(to - from));
-            return final;
+            return from + (percent *(to - from));
         }
 
        

@@ -107,8 +107,7 @@ namespace mastermind.core.util
             // failing a cast.
             if (nameToClassMap.TryGetValue(key, out value) && typeof(T).IsAssignableFrom(value.Item1))
             {
-                T component = (T)Activator.CreateInstance(value.Item2);
-                return component;
+                return (T)Activator.CreateInstance(value.Item2);
             }
 
             return default(T);

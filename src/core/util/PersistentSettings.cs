@@ -130,10 +130,7 @@ namespace mastermind.core.util
 		//
 		private string PersistentSettingsPath() 
 		{
-			string settingsPath = string.Empty;
-			settingsPath = UnityEngine.Application.persistentDataPath;
-			settingsPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(settingsPath, PersistentSettingsFilename ())  );
-			return settingsPath;
+			return System.IO.Path.GetFullPath(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, PersistentSettingsFilename()));
 		}
     }
 }
