@@ -74,11 +74,11 @@ namespace mastermind.core.util
             // Example: a 4 x 2 rectangle centred at 0 and p=(4,1) give slope 0.25 and an offset of
             // 0.5 at the side, within 1, so the right edge is used and the result is (2, 0.5).
             var slope = (r.Center.Y - p.Y)/(r.Center.X - p.X);
-            var height = (slope * r.Width/ 2);
-            var width = r.Height / 2;
+            var offsetAtSide = (slope * r.Width/ 2);
+            var halfHeight = r.Height / 2;
 
             //the value clamp is only valid if the x = 0 is at the widht/2 
-            if (-width <= height && height <= width)
+            if (-halfHeight <= offsetAtSide && offsetAtSide <= halfHeight)
             {
                 if (0 < p.X)
                 {
