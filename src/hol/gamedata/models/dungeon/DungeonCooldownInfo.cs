@@ -5,8 +5,6 @@ using Newtonsoft.Json;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.util;
 
-using IgnoreAttribute = Newtonsoft.Json.JsonIgnoreAttribute;
-
 namespace mastermind.hol.gamedata.models.dungeon {
     public class DungeonCooldownInfo : RemoteModel {
             public DungeonCooldownInfo() {
