@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.chat;
-using Attributes =mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.castles
 {

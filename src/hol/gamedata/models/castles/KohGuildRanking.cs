@@ -1,6 +1,5 @@
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models;
-using Attributes = mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.castles
 {

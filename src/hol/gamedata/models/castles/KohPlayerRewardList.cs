@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models;
-using Attributes = mastermind.hol.gamedata.models.common;
 using Assets.Plugins.privevel.gamedata.models.castles;
 
 namespace mastermind.hol.gamedata.models.castles

@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.property;
-using Attributes = mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.chat
 {

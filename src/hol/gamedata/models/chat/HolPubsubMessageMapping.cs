@@ -5,7 +5,6 @@ using System.Linq;
 using mastermind.gamedata.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.chat;
-using Attributes = mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.castles;
 
 namespace mastermind.hol.gamedata.models.chat

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Attributes = mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.common
 {
