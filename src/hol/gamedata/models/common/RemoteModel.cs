@@ -44,10 +44,7 @@ namespace mastermind.hol.gamedata.models.common
 				{
 					return this.Id;
 				}
-				mastermind.core.util.Logger.Warn("[{0} Doesn\'t have a unique id, please override MenuId in Subclass]", new object[]
-				{
-					this
-				});
+				mastermind.core.util.Logger.Warn("[{0} Doesn\'t have a unique id, please override MenuId in Subclass]", this);
 				return "0";
 			}
 		}

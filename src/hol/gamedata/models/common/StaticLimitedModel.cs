@@ -119,7 +119,7 @@ namespace mastermind.hol.gamedata.models.common
 
         public Boolean IsNew(string key)
         {
-            return PersistentIanData.Instance.IsNew(key, (IStaticLimitedModel)this);
+            return PersistentIanData.Instance.IsNew(key, this);
         }
 	}
 }
