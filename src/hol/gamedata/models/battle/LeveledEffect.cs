@@ -12,7 +12,7 @@ namespace mastermind.hol.gamedata.models.battle
         private List<LeveledAffix> affixes;
         private List<LeveledEffect> criticalHitEffects;
         private List<LeveledEffect> effects;
-        private ModelValueCache _staticEffect = new ModelValueCache();
+        private ModelValueCache _staticEffectCache = new ModelValueCache();
 
         protected override IStaticLevelBasedModel StaticModel
         {
@@ -29,7 +29,7 @@ namespace mastermind.hol.gamedata.models.battle
 
         public IStaticEffect StaticEffect
         {
-            get { return StaticDataModel.Instance.Get<IStaticEffect>(StaticEffectId, _staticEffect); }
+            get { return StaticDataModel.Instance.Get<IStaticEffect>(StaticEffectId, _staticEffectCache); }
         }
 
         /// <summary>

@@ -35,9 +35,9 @@ namespace mastermind.hol.gamedata.models.battle
 		{
 			get 
 			{
-                // Resolved on each read and passed the _staticSkill cache, so changing StaticId
+                // Resolved on each read and passed _staticSkillCache, so changing StaticId
                 // points this skill at a different static record.
-                return StaticDataModel.Instance.Get<IStaticSkill>(staticId, _staticSkill);
+                return StaticDataModel.Instance.Get<IStaticSkill>(staticId, _staticSkillCache);
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace mastermind.hol.gamedata.models.battle
 			}
 		}
 
-		private ModelValueCache _staticSkill = new ModelValueCache();
+		private ModelValueCache _staticSkillCache = new ModelValueCache();
 		public float BaseManaCost
 		{
 			get 

@@ -50,7 +50,7 @@ namespace mastermind.hol.gamedata.models.castles
 
 		public int TeamPower { get; set; }
 
-	    private readonly ModelValueCache _casteleCacheValue = new ModelValueCache();
+	    private readonly ModelValueCache _castleCacheValue = new ModelValueCache();
 	    private readonly ModelValueListCache<IStaticKoh> _kohCache = new ModelValueListCache<IStaticKoh>();
 
 		public string DisplayPlayerName
@@ -67,7 +67,7 @@ namespace mastermind.hol.gamedata.models.castles
 
 	    public IStaticKohCastle StaticKohCastle
 	    {
-	        get { return StaticDataModel.Instance.Get<IStaticKohCastle>(this.StaticId, this._casteleCacheValue); }
+	        get { return StaticDataModel.Instance.Get<IStaticKohCastle>(this.StaticId, this._castleCacheValue); }
 	    }
 
 		public float GetHealthPercent()
