@@ -1,9 +1,3 @@
-#region
-
-#endregion
-#if UNITY_EDITOR || UNITY_STANDALONE
-#endif
-
 using System.Collections.Generic;
 using System.ComponentModel;
 using mastermind.hol.gamedata.models.castles;

@@ -6,8 +6,6 @@ using System.Linq.Expressions;
 using mastermind.hol.gamedata.models.common;
 
 #endregion
-#if UNITY_EDITOR || UNITY_STANDALONE
-#endif
 
 namespace mastermind.hol.gamedata.models
 {

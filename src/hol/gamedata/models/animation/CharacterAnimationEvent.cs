@@ -1,9 +1,3 @@
-#region
-
-#endregion
-#if UNITY_EDITOR || UNITY_STANDALONE
-#endif
-
 namespace mastermind.hol.gamedata.models.animation
 {
 	public enum CharacterAnimationEvent
