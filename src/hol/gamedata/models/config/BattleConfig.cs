@@ -287,19 +287,18 @@ namespace mastermind.hol.gamedata.models.config
             // monster types therefore all take the first one's damage.
             foreach (var nonPlayerHeroConfig in _nonPlayerHeroConfigs)
             {
-                var playerHeroConfig = nonPlayerHeroConfig;
-                var raidBossMonster = raidBossBattle.Monsters.Find(x => x.StaticId == playerHeroConfig.TypeId);
-                playerHeroConfig.StartDamage = raidBossMonster.Damage;
-                playerHeroConfig.TrackHealth = raidBossMonster.StaticMonster.TrackHealth;
+                var raidBossMonster = raidBossBattle.Monsters.Find(x => x.StaticId == nonPlayerHeroConfig.TypeId);
+                nonPlayerHeroConfig.StartDamage = raidBossMonster.Damage;
+                nonPlayerHeroConfig.TrackHealth = raidBossMonster.StaticMonster.TrackHealth;
                 if (raidBossMonster.StaticMonster.TrackHealth)
                 {
                     // Tracked monsters and untracked monsters get different affix sets from the
                     // difficulty.
-                    playerHeroConfig.AdditionalAffixes = raidBossDifficulty.TrackedMonsterAffixes;
+                    nonPlayerHeroConfig.AdditionalAffixes = raidBossDifficulty.TrackedMonsterAffixes;
                 }
                 else
                 {
-                    playerHeroConfig.AdditionalAffixes = raidBossDifficulty.UntrackedMonsterAffixes;
+                    nonPlayerHeroConfig.AdditionalAffixes = raidBossDifficulty.UntrackedMonsterAffixes;
                 }
             }
         }
@@ -343,17 +342,16 @@ namespace mastermind.hol.gamedata.models.config
 
             foreach (var nonPlayerHeroConfig in _nonPlayerHeroConfigs)
             {
-                var playerHeroConfig = nonPlayerHeroConfig;
-                var raidBossMonster = raidBossBattle.Monsters.Find(x => x.StaticId == playerHeroConfig.TypeId);
-                playerHeroConfig.StartDamage = raidBossMonster.Damage;
-                playerHeroConfig.TrackHealth = raidBossMonster.StaticMonster.TrackHealth;
+                var raidBossMonster = raidBossBattle.Monsters.Find(x => x.StaticId == nonPlayerHeroConfig.TypeId);
+                nonPlayerHeroConfig.StartDamage = raidBossMonster.Damage;
+                nonPlayerHeroConfig.TrackHealth = raidBossMonster.StaticMonster.TrackHealth;
                 if (raidBossMonster.StaticMonster.TrackHealth)
                 {
-                    playerHeroConfig.AdditionalAffixes = raidBossDifficulty.TrackedMonsterAffixes;
+                    nonPlayerHeroConfig.AdditionalAffixes = raidBossDifficulty.TrackedMonsterAffixes;
                 }
                 else
                 {
-                    playerHeroConfig.AdditionalAffixes = raidBossDifficulty.UntrackedMonsterAffixes;
+                    nonPlayerHeroConfig.AdditionalAffixes = raidBossDifficulty.UntrackedMonsterAffixes;
                 }
             }
         }
