@@ -3,8 +3,7 @@ using mastermind.core.util;
 namespace mastermind.hol.gamedata.models.battle
 {
     /// <summary>
-    /// Size and motion settings for a character. Scaled values already have Scale applied by name,
-    /// which the shown code does not confirm.
+    /// Size and motion settings for a character. Scaled values already have Scale applied.
     /// </summary>
     public interface ICharacter
     {
