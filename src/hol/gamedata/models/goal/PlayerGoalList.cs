@@ -33,7 +33,7 @@ namespace mastermind.hol.gamedata.models.goal
         {
             // Claimable goals sort ahead of the rest, and each group is ordered by
             // HomeDisplayOrder. List.Sort is unstable, so ties may swap.
-            List<PlayerGoal> dailyQuestGoals = Goals.Where(x => (((PlayerGoal)x).StaticGoal.ClientDisplayType == ClientDisplayType.Daily)).ToList();
+            List<PlayerGoal> dailyQuestGoals = Goals.Where(x => x.StaticGoal.ClientDisplayType == ClientDisplayType.Daily).ToList();
             dailyQuestGoals.Sort(delegate(PlayerGoal a, PlayerGoal b)
             {
                 if (a.IsClaimable() && b.IsClaimable())
