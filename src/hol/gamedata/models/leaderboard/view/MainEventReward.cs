@@ -53,7 +53,7 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 		{
 			get
 			{
-				return LootRewards.Any<LeaderboardTierLootReward>();
+				return LootRewards.Any();
 			}
 		}
 
@@ -69,12 +69,12 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 		public void Initialize(int uniqueId)
 		{
 			_uniqueId = uniqueId;
-			if (CurrencyRewards.Any<LeaderboardTierCurrencyReward>())
+			if (CurrencyRewards.Any())
 			{
 				MinRank = CurrencyRewards[0].MinRank;
 				MaxRank = CurrencyRewards[0].MaxRank;
 			}
-			else if (LootRewards.Any<LeaderboardTierLootReward>())
+			else if (LootRewards.Any())
 			{
 				MinRank = LootRewards[0].MinRank;
 				MaxRank = LootRewards[0].MaxRank;
@@ -89,7 +89,7 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 				staticLoots.AddRange(StaticLootCategory.GetLootInCategory(lootReward.StaticLootGroupCategoryId));
 			}
 			// OrderBy is stable, so loot with equal DisplayOrder keeps its category order.
-			return staticLoots.OrderBy<IStaticLoot, int>((IStaticLoot x) => x.DisplayOrder).ToList<IStaticLoot>();
+			return staticLoots.OrderBy(x => x.DisplayOrder).ToList();
 		}
 
 		/// <summary>
