@@ -178,12 +178,12 @@ namespace mastermind.hol.gamedata.models.item
         {
             // Passes the two instance caches so repeated calls reuse the category and loot
             // lookups; soft currency alone does not count as loot.
-            return StaticLootCategory.GetFeaturedLootInCategory(LootCategoryGroupId, _lootCacheValues1, _lootCacheValues2)
+            return StaticLootCategory.GetFeaturedLootInCategory(LootCategoryGroupId, _lootCategoryCacheValues, _lootCacheValues)
                 .Any(loot => loot.Type != LootType.SoftCurrency);
         }
 
-        private ModelValueListCache<IStaticLootCategory> _lootCacheValues1 = new ModelValueListCache<IStaticLootCategory>();
-        private ModelValueListCache<IStaticLoot> _lootCacheValues2 = new ModelValueListCache<IStaticLoot>();
+        private ModelValueListCache<IStaticLootCategory> _lootCategoryCacheValues = new ModelValueListCache<IStaticLootCategory>();
+        private ModelValueListCache<IStaticLoot> _lootCacheValues = new ModelValueListCache<IStaticLoot>();
 
 
         public string CrateIcon()

@@ -52,10 +52,10 @@ namespace mastermind.hol.gamedata.models.loot
         /// <summary>
         /// Same as GetLootInCategory, filtered to featured items and sorted by DisplayOrder.
         /// </summary>
-        public static List<IStaticLoot> GetFeaturedLootInCategory(int staticLootCategoryId, ModelValueListCache<IStaticLootCategory> cacheValues1 = null, ModelValueListCache<IStaticLoot> cacheValues2 = null)
+        public static List<IStaticLoot> GetFeaturedLootInCategory(int staticLootCategoryId, ModelValueListCache<IStaticLootCategory> categoryCacheValues = null, ModelValueListCache<IStaticLoot> lootCacheValues = null)
         {
 			
-			return GetLootInCategory(staticLootCategoryId, cacheValues1, cacheValues2).Where(loot => loot.IsFeatured).OrderBy(loot => loot.DisplayOrder).ToList();
+			return GetLootInCategory(staticLootCategoryId, categoryCacheValues, lootCacheValues).Where(loot => loot.IsFeatured).OrderBy(loot => loot.DisplayOrder).ToList();
 
         }
 
@@ -64,12 +64,12 @@ namespace mastermind.hol.gamedata.models.loot
 		/// their LootGroupIds, sorted by DisplayOrder. The two caches are passed straight to the
 		/// matching lookups.
 		/// </summary>
-		public static List<IStaticLoot> GetLootInCategory(int staticLootCategoryId, ModelValueListCache<IStaticLootCategory> cacheValues1 = null, ModelValueListCache<IStaticLoot> cacheValues2 = null )
+		public static List<IStaticLoot> GetLootInCategory(int staticLootCategoryId, ModelValueListCache<IStaticLootCategory> categoryCacheValues = null, ModelValueListCache<IStaticLoot> lootCacheValues = null )
 		{
-			var lootCategories = StaticDataModel.Instance.GetWhere<IStaticLootCategory>( x => x.GroupId == staticLootCategoryId , cacheValues: cacheValues1 );
+			var lootCategories = StaticDataModel.Instance.GetWhere<IStaticLootCategory>( x => x.GroupId == staticLootCategoryId , cacheValues: categoryCacheValues );
 			var lootGroupIds = lootCategories.Select( lootCategory => lootCategory.LootGroupId ).ToList();
 
-			var loot = StaticDataModel.Instance.GetWhere<IStaticLoot>( x => lootGroupIds.Contains( x.GroupId ) , cacheValues: cacheValues2 );
+			var loot = StaticDataModel.Instance.GetWhere<IStaticLoot>( x => lootGroupIds.Contains( x.GroupId ) , cacheValues: lootCacheValues );
             loot = loot.OrderBy(l => l.DisplayOrder).ToList();
 			return loot;
 		}
