@@ -26,10 +26,10 @@ namespace mastermind.hol.gamedata.models.leaderboard
 				}
             }
 
-			LeaderboardPage page2;
+			LeaderboardPage matchingPage;
 			// Returns null when no page matches the name.
-			_lookup[staticId].TryGetValue (lbName, out page2);
-            return page2;
+			_lookup[staticId].TryGetValue (lbName, out matchingPage);
+            return matchingPage;
         }
     }
 }
