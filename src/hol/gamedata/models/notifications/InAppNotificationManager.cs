@@ -212,7 +212,7 @@ namespace mastermind.hol.gamedata.models.notifications
 		);
 
 		public static IInAppNotificationRemote GuildManage = new IanNewRemoteItem<GuildJoinRequester>(
-			new IanDataProvider<GuildJoinRequester>(() => RemoteDataModel.Instance.GetGuildMemberInfo().HasPermission("accept_join_request") ? RemoteDataModel.Instance.Guild.JoinRequests : new List<GuildJoinRequester>()),
+			new IanDataProvider<GuildJoinRequester>(() => RemoteDataModel.Instance.GetGuildMemberInfo().HasPermission(GuildPermission.AcceptJoinRequest) ? RemoteDataModel.Instance.Guild.JoinRequests : new List<GuildJoinRequester>()),
 			self => RemoteDataModel.Instance.GuildChanged += self.OnRemoteModelChanged
 		);
 
