@@ -24,13 +24,13 @@ namespace mastermind.hol.gamedata.models.player
       get
       {
         var parameterLevel = Level;
-        var param = StaticDataModel.Instance.GetWhere<IStaticPlayerLevel>(x => x.Level == parameterLevel,
+        var levels = StaticDataModel.Instance.GetWhere<IStaticPlayerLevel>(x => x.Level == parameterLevel,
           _staticPlayerLevelCache
         );
 
         // An unknown level falls back to a blank level, so caps and XpNeeded read as 0 rather than
         // throwing.
-        return param.FirstOrDefault() ?? new StaticPlayerLevel();
+        return levels.FirstOrDefault() ?? new StaticPlayerLevel();
       }
     }
 
@@ -39,11 +39,11 @@ namespace mastermind.hol.gamedata.models.player
       get
       {
         var parameterLevel = Level + 1;
-        var param = StaticDataModel.Instance.GetWhere<IStaticPlayerLevel>(x => x.Level == parameterLevel,
+        var levels = StaticDataModel.Instance.GetWhere<IStaticPlayerLevel>(x => x.Level == parameterLevel,
                                                                                      _nextStaticPlayerLevelCache);
         // At the top level there is no next row, so this returns the current level and
         // TotalXpForLevel becomes 0.
-        return param.FirstOrDefault() ?? StaticPlayerLevel;
+        return levels.FirstOrDefault() ?? StaticPlayerLevel;
       }
     }
 
@@ -52,9 +52,9 @@ namespace mastermind.hol.gamedata.models.player
       get
       {
         var parameterLevel = VipLevel;
-        var param = StaticDataModel.Instance.GetWhere<IStaticVipLevel>(x => x.Level == parameterLevel,
+        var levels = StaticDataModel.Instance.GetWhere<IStaticVipLevel>(x => x.Level == parameterLevel,
                                                                                      _staticPlayerVipLevelCache);
-        return param.FirstOrDefault() ?? new StaticVipLevel();
+        return levels.FirstOrDefault() ?? new StaticVipLevel();
       }
     }
 
@@ -63,11 +63,11 @@ namespace mastermind.hol.gamedata.models.player
       get
       {
         var parameterLevel = VipLevel + 1;
-        var param = StaticDataModel.Instance.GetWhere<IStaticVipLevel>(x => x.Level == parameterLevel,
+        var levels = StaticDataModel.Instance.GetWhere<IStaticVipLevel>(x => x.Level == parameterLevel,
                                                                                      _nextStaticPlayerVipLevelCache);
         // As with NextStaticPlayerLevel, at the top VIP level this returns the current level and
         // TotalVipXpForVipLevel becomes 0.
-        return param.FirstOrDefault() ?? StaticVipLevel;
+        return levels.FirstOrDefault() ?? StaticVipLevel;
       }
     }
 
