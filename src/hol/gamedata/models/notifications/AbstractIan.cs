@@ -110,8 +110,8 @@ namespace mastermind.hol.gamedata.models.notifications
 			// plus every group.
 			if (Children != null)
 				foreach (IInAppNotification child in Children)
-					foreach (IInAppNotification childchild in child)
-						yield return childchild;
+					foreach (IInAppNotification descendant in child)
+						yield return descendant;
 			yield return this;
 		}
     }
