@@ -69,8 +69,8 @@ namespace mastermind.hol.gamedata.models.pvp {
 		/// A missing entry gives 0 percent.
 		/// </summary>
 		public float GetPercentageStolen() {
-			var metaData = GetMetaData("percentage_stolen", 0);
-			return Convert.ToSingle(metaData);
+			var percentageStolen = GetMetaData("percentage_stolen", 0);
+			return Convert.ToSingle(percentageStolen);
 		}
 
 		public IStaticHarvester GetStaticHarvester() {
