@@ -17,7 +17,7 @@ namespace mastermind.hol.gamedata.models.dungeon
 	{
 		private readonly ModelValueCache _rarityCache = new ModelValueCache();
 
-		#region FluoriteJSON
+		#region Newtonsoft.Json
 
 		/// <summary>
 		/// The position in the map (in virtual pixels) of where to put the act's label.
@@ -130,7 +130,7 @@ namespace mastermind.hol.gamedata.models.dungeon
 
 		#endregion
 
-		#region FluoriteJSON
+		#region Newtonsoft.Json
 
 		[ProtoBuf.ProtoMember (1)]
 		public int GroupId { get; set; }
@@ -192,7 +192,7 @@ namespace mastermind.hol.gamedata.models.dungeon
 	[ProtoBuf.ProtoContract]
 	public class StaticBattleCategory : StaticModel, IStaticBattleCategory
 	{
-		#region FluoriteJSON
+		#region Newtonsoft.Json
 
 		/// <summary>
 		/// Dungeon with which this battle is associated.
