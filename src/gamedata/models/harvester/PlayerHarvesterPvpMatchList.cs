@@ -74,14 +74,13 @@ namespace mastermind.gamedata.models.harvester
         public float GetStealablePercent(MmDateTime mmDateTime)
         {
             var duration = StaticHarvester.HarvestDurationHours * 60 * 60;
-            // The result is time remaining despite the variable name.
-            var timeElapsed = Harvester.GetTimeRemaining(mmDateTime);
-            var none = Math.Min((float)(duration - timeElapsed.TotalSeconds) / duration, 1);
-            var none2 = none - Harvester.StolenPercentage;
-            var none3 = none2 - StaticHarvester.ProtectedPercent;
+            var timeRemaining = Harvester.GetTimeRemaining(mmDateTime);
+            var grownPercent = Math.Min((float)(duration - timeRemaining.TotalSeconds) / duration, 1);
+            var unstolenPercent = grownPercent - Harvester.StolenPercentage;
+            var stealablePercent = unstolenPercent - StaticHarvester.ProtectedPercent;
             // The minimum is applied last, so it wins if it is above the win maximum.
-            var none4 = (float)Math.Min(none3, StaticHarvester.WinMaxStealablePercent);
-            return (float)Math.Max(none4, StaticHarvester.MinStealablePercent);
+            var cappedPercent = Math.Min(stealablePercent, StaticHarvester.WinMaxStealablePercent);
+            return Math.Max(cappedPercent, StaticHarvester.MinStealablePercent);
         }
 
         public string MineKey()
