@@ -56,8 +56,7 @@ namespace mastermind.hol.gamedata.util
                     if (flagValue != null) intVal |= (int)flagValue;
                 }
                 
-                var EnumValue = Enum.ToObject(objectType, intVal);
-                return EnumValue;
+                return Enum.ToObject(objectType, intVal);
             }
             // Empty strings and non-string tokens such as numbers keep the existing value instead
             // of failing.
@@ -88,8 +87,7 @@ namespace mastermind.hol.gamedata.util
                     if (flagValue != null) intVal |= (int)flagValue;
                 }
 
-                var EnumValue = Enum.ToObject(type, intVal);
-                return EnumValue;
+                return Enum.ToObject(type, intVal);
             }
             return EnumForValue(type, enumObject);
         }
