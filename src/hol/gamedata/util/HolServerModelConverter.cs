@@ -120,11 +120,11 @@ namespace mastermind.hol.gamedata.util
                 return null;
             }
 
-            var obj = JObject.Load(reader);
+            var json = JObject.Load(reader);
 
             // Value<string> returns null when the field is absent, so untagged objects take the
             // fallback without a warning.
-            var clientType = obj.Value<string>("client_type");
+            var clientType = json.Value<string>("client_type");
             System.Type type = null;
             if (clientType != null && ServerTypeLookup.ContainsKey(clientType)) type = ServerTypeLookup[clientType];
             if (type == null)
@@ -150,7 +150,7 @@ namespace mastermind.hol.gamedata.util
             }
             // A fresh reader over the buffered JObject is needed because the original reader has
             // already moved past the object.
-            var remoteReader = obj.CreateReader();
+            var remoteReader = json.CreateReader();
             // Populate fills the existing instance instead of deserialising anew, which would pick
             // this converter again and loop.
             serializer.Populate(remoteReader, instance);
