@@ -80,9 +80,9 @@ namespace mastermind.hol.gamedata.util
             int numFormula = 0;
             foreach (var s in splitDescription)
             {
-                int num = 0;    // not numbered formulas
-                int.TryParse(s, out num);   
-                numFormula = num > numFormula ? num : numFormula;
+                int index = 0;    // not numbered formulas
+                int.TryParse(s, out index);   
+                numFormula = index > numFormula ? index : numFormula;
             }
             
             // go through each formula
