@@ -15,7 +15,7 @@ namespace mastermind.gamedata.models.vip_level
             get { return _affixes; }
             // Copies the incoming list and wraps it read-only, so later changes to the caller's
             // list don't reach this level. Assigning null throws.
-            set { _affixes = new List<hol.gamedata.models.battle.StaticAffixGroup>((System.Collections.Generic.IEnumerable<hol.gamedata.models.battle.StaticAffixGroup>) value).AsReadOnly(); }
+            set { _affixes = new List<hol.gamedata.models.battle.StaticAffixGroup>(value).AsReadOnly(); }
         }
         [ProtoMember(2)]
         public int Level { get; set; }
