@@ -22,10 +22,10 @@ namespace mastermind.hol.gamedata.util
 
         public IStaticDataProvider LoadPath(string sourcePath, string passphrase = null)
         {
-            byte[] output;
+            byte[] dataBytes;
             try
             {
-                output = File.ReadAllBytes(sourcePath);
+                dataBytes = File.ReadAllBytes(sourcePath);
             }
             catch (Exception e)
             {
@@ -34,11 +34,11 @@ namespace mastermind.hol.gamedata.util
                 // throwing.
                 return this;
             }
-			string versionHeader;
-			// The raw file bytes pass through the loader before protobuf parsing; the version
-			// header it outputs is not used.
-			var outputParsed = HolDataModelLoader.LoadProtoBytesFromBytes(output, true, String.Empty, Environment.CurrentDirectory, false, out versionHeader);
-			return LoadModel(HolProtoUtil.Deserialize<HolDataModel>(outputParsed));
+			string dataHash;
+			// The raw file bytes pass through the loader before protobuf parsing; the data
+			// hash it outputs is not used.
+			var protoBytes = HolDataModelLoader.LoadProtoBytesFromBytes(dataBytes, true, String.Empty, Environment.CurrentDirectory, false, out dataHash);
+			return LoadModel(HolProtoUtil.Deserialize<HolDataModel>(protoBytes));
 		}
 	}
 }
