@@ -44,8 +44,7 @@ namespace mastermind.hol.gamedata.util
 
         public static string TimeAgo(MmDateTime date)
         {
-            var currDateTime = MmDateTime.Now.DateTime;
-            var timeSpan = currDateTime.Subtract(date.DateTime);
+            var timeSpan = MmDateTime.Now.DateTime.Subtract(date.DateTime);
             return TimeAgo(timeSpan);
         }
 
