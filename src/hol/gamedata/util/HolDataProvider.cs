@@ -70,9 +70,8 @@ namespace mastermind.hol.gamedata.util
             Dictionary<int, IStaticModel> lookup;
             if (!_objectLookup.TryGetValue(t, out lookup))
             {
-                var newDict = new Dictionary<int, IStaticModel>();
-                _objectLookup[t] = newDict;
-                lookup = newDict;
+                lookup = new Dictionary<int, IStaticModel>();
+                _objectLookup[t] = lookup;
             }
             return lookup;
         }
@@ -90,8 +89,7 @@ namespace mastermind.hol.gamedata.util
         public virtual T Get<T>(int id) where T : class, IStaticModel
         {
             Dictionary<int, IStaticModel> lookup;
-            var source = typeof (T);
-            if (_objectLookup.TryGetValue(source, out lookup))
+            if (_objectLookup.TryGetValue(typeof(T), out lookup))
             {
                 IStaticModel val;
                 lookup.TryGetValue(id, out val);
