@@ -33,8 +33,7 @@ namespace mastermind.hol.gamedata.util
             // deserialize a stub class so we can infer the value type.
             var reconstituedModel = serializer.Deserialize<StaticGamePropEntryStub>(reader);
             
-            var name = reconstituedModel.Name;
-	        model.Name = name;
+	        model.Name = reconstituedModel.Name;
 	        model.Id = reconstituedModel.Id;
 
 			// Only value types (integers, doubles, bools) are converted to double, so true becomes
