@@ -20,32 +20,32 @@ namespace mastermind.hol.gamedata.util
             }
 
             // remove formatting
-            var split0 = formula.Split(',');
+            var formatSplit = formula.Split(',');
 
             // value calulation split
-            var split1 = split0[0].Split('+');
+            var valueSplit = formatSplit[0].Split('+');
             // With no '+', the last '-' part becomes the signed modifier, e.g. "10*2-3,0" gives
             // factors 10 and 2 and modifier -3, so 17.
-            if (split1.Length == 1)
+            if (valueSplit.Length == 1)
             {
-                split1 = split0[0].Split('-');
-                var hold = '-' + split1.Last();
+                valueSplit = formatSplit[0].Split('-');
+                var modifier = '-' + valueSplit.Last();
                 // The first part is the whole expression with the trailing "-C" removed.
-                split1[0] = split0[0].Replace(hold, string.Empty);
-                split1[1] = hold;
+                valueSplit[0] = formatSplit[0].Replace(modifier, string.Empty);
+                valueSplit[1] = modifier;
             }
 
             // multiplier split
-            var split2 = split1[0].Split('*');
-            var factorA = float.Parse(split2[0]);
-            var factorB = float.Parse(split2[1]);
-            var mod = float.Parse(split1[1]);
+            var multiplierSplit = valueSplit[0].Split('*');
+            var factorA = float.Parse(multiplierSplit[0]);
+            var factorB = float.Parse(multiplierSplit[1]);
+            var mod = float.Parse(valueSplit[1]);
 
             // complete the formula and round it
             var unformattedValue = factorA*factorB + mod;
             int roundDigits = 0;
             // If the digits part doesn't parse, roundDigits stays 0.
-            int.TryParse(split0[1], out roundDigits);
+            int.TryParse(formatSplit[1], out roundDigits);
             // Truncates rather than rounds: 1415.904 with 2 digits gives 1415.90.
             return MathUtil.Truncate(unformattedValue, roundDigits);
         }
