@@ -38,8 +38,7 @@ namespace mastermind.hol.battlesim.commands
 			// dictionary stays empty, and effects fire only when the animation ends.
 			this._animationEventsFired = new Dictionary<CharacterAnimationEvent, bool>();
 			this._animation = AnimationDataModel.Instance.CharacterAnimationForType(this.Caster.BattleHeroConfig.Character, this.BattleSkill.Skill.StaticSkill.Animation);
-			bool flag = this._animation != null && this._animation.Events != null;
-			if (flag)
+			if (this._animation != null && this._animation.Events != null)
 			{
 				foreach (CharacterAnimationEvent key in this._animation.Events.Keys)
 				{
@@ -48,8 +47,7 @@ namespace mastermind.hol.battlesim.commands
 			}
 			else
 			{
-				bool flag2 = this._animation == null;
-				if (flag2)
+				if (this._animation == null)
 				{
 					string text = this.BattleSkill.Skill.StaticSkill.Animation ?? "null";
 					Logger.Warn("Null animation on Skill [{0}] with name [{1}] on battle character {2}", new object[]
@@ -68,34 +66,28 @@ namespace mastermind.hol.battlesim.commands
 			// Stop runs at most once. The callbacks match how far the skill got: an interrupted
 			// cast reports CastComplete with time 0, and an interrupted animation reports
 			// channeling complete.
-			bool flag = this.CommandState != CharacterCommandState.Complete;
-			if (flag)
+			if (this.CommandState != CharacterCommandState.Complete)
 			{
 				this.BattleSkill.IsCasting = false;
 				this.BattleSkill.ChannelDurationOffset = 0.0;
-				bool flag2 = this._currentState == UseSkillCommandState.Casting;
-				if (flag2)
+				if (this._currentState == UseSkillCommandState.Casting)
 				{
 					this.Caster.CharacterCastComplete(this.BattleSkill, 0.0);
 				}
-				bool flag3 = this._currentState == UseSkillCommandState.AnimationPlaying;
-				if (flag3)
+				if (this._currentState == UseSkillCommandState.AnimationPlaying)
 				{
 					this.Caster.CharacterChannelingComplete(this.BattleSkill);
 				}
-				bool flag4 = this._channelingVisualFxCommand != null;
-				if (flag4)
+				if (this._channelingVisualFxCommand != null)
 				{
 					this._channelingVisualFxCommand.Stop();
 				}
-				bool flag5 = this._castingVfxCommand != null;
-				if (flag5)
+				if (this._castingVfxCommand != null)
 				{
 					this._castingVfxCommand.Stop();
 					this._castingVfxCommand = null;
 				}
-				bool flag6 = this._animVisualFxCommand != null;
-				if (flag6)
+				if (this._animVisualFxCommand != null)
 				{
 					this._animVisualFxCommand.Stop();
 					this._animVisualFxCommand = null;
@@ -109,42 +101,36 @@ namespace mastermind.hol.battlesim.commands
 			base.Update(now, deltaSeconds);
 			// Silence, or a dead target on a non-channeled skill, cancels the command in any
 			// state. A channeled skill keeps going on a dead target.
-			bool flag = this.BattleSkill.IsSilenced();
-			if (flag)
+			if (this.BattleSkill.IsSilenced())
 			{
 				this.Stop();
 			}
 			else
 			{
-				bool flag2 = this.Target.Character != null && this.Target.Character.IsDead && this.BattleSkill.Skill.StaticSkill.ChannelingTimeSeconds <= 0f;
-				if (flag2)
+				if (this.Target.Character != null && this.Target.Character.IsDead && this.BattleSkill.Skill.StaticSkill.ChannelingTimeSeconds <= 0f)
 				{
 					this.Stop();
 				}
 				else
 				{
-					bool flag3 = this._currentState == UseSkillCommandState.None;
-					if (flag3)
+					if (this._currentState == UseSkillCommandState.None)
 					{
 						// The command waits in None until the skill cooldown, the startup delay
 						// and the caster's global cooldown have all cleared.
-						bool flag4 = !this.BattleSkill.IsCooldownActive() && !this.BattleSkill.IsStartupDelayActive() && !this.Caster.IsGlobalCooldownActive();
-						if (flag4)
+						if (!this.BattleSkill.IsCooldownActive() && !this.BattleSkill.IsStartupDelayActive() && !this.Caster.IsGlobalCooldownActive())
 						{
 							this._currentState = UseSkillCommandState.CastStart;
 						}
 					}
 					else
 					{
-						bool flag5 = this._currentState == UseSkillCommandState.CastStart;
-						if (flag5)
+						if (this._currentState == UseSkillCommandState.CastStart)
 						{
 							this.Caster.CharacterCastStart(this.Target.Position, this.BattleSkill, now);
 							this.BattleSkill.CastStart();
 							this.EnqueueCastingVisualFx();
 							this.EnqueueAnimVisualFx();
-							bool debugLog = this.Caster.DebugLog;
-							if (debugLog)
+							if (this.Caster.DebugLog)
 							{
 								Logger.Log(this.Caster.ToString() + " casting " + this.BattleSkill.ToString() + " on target " + this.Target.ToString(), new object[0]);
 							}
@@ -152,14 +138,12 @@ namespace mastermind.hol.battlesim.commands
 						}
 						else
 						{
-							bool flag6 = this._currentState == UseSkillCommandState.Casting;
-							if (flag6)
+							if (this._currentState == UseSkillCommandState.Casting)
 							{
 								// Each pending delay request is consumed once. A skill with no
 								// cast time, or one already at MaxNumCastingProgressRemovals,
 								// ignores further requests, and the flag stays set.
-								bool flag7 = this.IsCastDelayed && this.BattleSkill.CastTimeSeconds() > 0.0 && this._castDelayCount < this.BattleSkill.Skill.StaticSkill.MaxNumCastingProgressRemovals;
-								if (flag7)
+								if (this.IsCastDelayed && this.BattleSkill.CastTimeSeconds() > 0.0 && this._castDelayCount < this.BattleSkill.Skill.StaticSkill.MaxNumCastingProgressRemovals)
 								{
 									this.BattleSkill.DelayCast();
 									this.IsCastDelayed = false;
@@ -167,8 +151,7 @@ namespace mastermind.hol.battlesim.commands
 								}
 								// Comparing with double.Epsilon, not zero, covers any tiny
 								// positive remainder as done.
-								bool flag8 = this.BattleSkill.CastTimeSecondsRemaining() <= double.Epsilon;
-								if (flag8)
+								if (this.BattleSkill.CastTimeSecondsRemaining() <= double.Epsilon)
 								{
 									this.Caster.CharacterCastComplete(this.BattleSkill, now);
 									this._animationStartTime = now;
@@ -178,22 +161,19 @@ namespace mastermind.hol.battlesim.commands
 									// For example, 0.25 and 1.2 give 1.5, so a 3 s clip plays in 2
 									// s. Event timing below uses the same factor.
 									this.Caster.CharacterAnimationStart(this.Target.Position, staticSkill.Animation, () => (1f + staticSkill.AnimationSpeed) * this.Caster.AttackSpeedStat(staticSkill, this.Target, this._attackSpeedCache), 0);
-									bool debugLog2 = this.Caster.DebugLog;
-									if (debugLog2)
+									if (this.Caster.DebugLog)
 									{
 										Logger.Log(this.Caster.ToString() + " casted " + this.BattleSkill.ToString() + " on target " + this.Target.ToString(), new object[0]);
 									}
 									// Mana is deducted when the cast completes, not when it
 									// starts, so a cast stopped early costs nothing.
 									this.Caster.CurrentMana -= this.BattleSkill.ManaCost();
-									bool flag9 = this._castingVfxCommand != null;
-									if (flag9)
+									if (this._castingVfxCommand != null)
 									{
 										this._castingVfxCommand.Stop();
 										this._castingVfxCommand = null;
 									}
-									bool flag10 = this.BattleSkill.Skill.StaticSkill.ChannelingTimeSeconds > 0f;
-									if (flag10)
+									if (this.BattleSkill.Skill.StaticSkill.ChannelingTimeSeconds > 0f)
 									{
 										this.Caster.CharacterChannelingStart(this.BattleSkill);
 									}
@@ -202,19 +182,15 @@ namespace mastermind.hol.battlesim.commands
 							}
 							else
 							{
-								bool flag11 = this._currentState == UseSkillCommandState.AnimationPlaying;
-								if (flag11)
+								if (this._currentState == UseSkillCommandState.AnimationPlaying)
 								{
-									bool flag12 = this.BattleSkill.Skill.StaticSkill.ChannelingTimeSeconds > 0f;
-									if (flag12)
+									if (this.BattleSkill.Skill.StaticSkill.ChannelingTimeSeconds > 0f)
 									{
-										bool flag13 = !this._channelingVisualFxCommandsEnqueued;
-										if (flag13)
+										if (!this._channelingVisualFxCommandsEnqueued)
 										{
 											this.EnqueueChannelingVisualFx();
 										}
-										bool flag14 = this.IsChannelInterrupted && this._channelDelayCount < this.BattleSkill.Skill.StaticSkill.MaxNumChannelingProgressRemovals;
-										if (flag14)
+										if (this.IsChannelInterrupted && this._channelDelayCount < this.BattleSkill.Skill.StaticSkill.MaxNumChannelingProgressRemovals)
 										{
 											// Each interruption shortens the channel by
 											// ChannelingProgressRemovalSeconds, up to
@@ -224,14 +200,12 @@ namespace mastermind.hol.battlesim.commands
 											this.IsChannelInterrupted = false;
 											this._channelDelayCount++;
 										}
-										bool firstCastComplete = this._firstCastComplete;
-										if (firstCastComplete)
+										if (this._firstCastComplete)
 										{
 											// After the first pulse, effects repeat every
 											// ChannelingRecastSeconds. The first pulse waits
 											// ChannelingFirstCastSeconds from the end of the cast.
-											bool flag15 = now - this._lastRecastTime >= this.BattleSkill.Skill.StaticSkill.ChannelingRecastSeconds;
-											if (flag15)
+											if (now - this._lastRecastTime >= this.BattleSkill.Skill.StaticSkill.ChannelingRecastSeconds)
 											{
 												// The enqueued flag is reset so that EnqueueEffects
 												// applies each pulse again; otherwise it would fire
@@ -243,16 +217,14 @@ namespace mastermind.hol.battlesim.commands
 										}
 										else
 										{
-											bool flag16 = now - this._lastRecastTime >= this.BattleSkill.Skill.StaticSkill.ChannelingFirstCastSeconds;
-											if (flag16)
+											if (now - this._lastRecastTime >= this.BattleSkill.Skill.StaticSkill.ChannelingFirstCastSeconds)
 											{
 												this._effectCommandsEnqueued = false;
 												this.EnqueueEffects(now);
 												this._lastRecastTime = now;
 											}
 										}
-										bool flag17 = now - this._animationStartTime > this.BattleSkill.Skill.StaticSkill.ChannelingTimeSeconds - this.BattleSkill.ChannelDurationOffset;
-										if (flag17)
+										if (now - this._animationStartTime > this.BattleSkill.Skill.StaticSkill.ChannelingTimeSeconds - this.BattleSkill.ChannelDurationOffset)
 										{
 											this.Caster.CharacterChannelingComplete(this.BattleSkill);
 											this._currentState = UseSkillCommandState.AnimationComplete;
@@ -271,23 +243,19 @@ namespace mastermind.hol.battlesim.commands
 											// The event values are fractions of the scaled
 											// duration. For example, 0.4 on a 2 s scaled clip
 											// fires after 0.8 s.
-											bool flag18 = !this._animationEventsFired[characterAnimationEvent] && (now - this._animationStartTime) / (this._animation.DurationSeconds / num) > this._animation.Events[characterAnimationEvent];
-											if (flag18)
+											if (!this._animationEventsFired[characterAnimationEvent] && (now - this._animationStartTime) / (this._animation.DurationSeconds / num) > this._animation.Events[characterAnimationEvent])
 											{
 												this._animationEventsFired[characterAnimationEvent] = true;
-												bool flag19 = characterAnimationEvent == CharacterAnimationEvent.Launch;
-												if (flag19)
+												if (characterAnimationEvent == CharacterAnimationEvent.Launch)
 												{
 													this.EnqueueEffects(now);
 												}
 											}
 										}
-										bool flag20 = this._animation == null || now - this._animationStartTime >= this._animation.DurationSeconds / num;
-										if (flag20)
+										if (this._animation == null || now - this._animationStartTime >= this._animation.DurationSeconds / num)
 										{
 											this._currentState = UseSkillCommandState.AnimationComplete;
-											bool flag21 = !this._effectCommandsEnqueued && this._animation != null;
-											if (flag21)
+											if (!this._effectCommandsEnqueued && this._animation != null)
 											{
 												Logger.Log("no launch frame detected for animation: " + this._animation.Name, new object[0]);
 											}
@@ -311,9 +279,8 @@ namespace mastermind.hol.battlesim.commands
 			SkillTarget targetType = this.BattleSkill.Skill.StaticSkill.TargetType;
 			// Ground-targeted skills aim at a snapshot of the position, so effects do not follow
 			// the target character as it moves.
-			bool flag = targetType.Has(SkillTarget.AllyGround) || targetType.Has(SkillTarget.EnemyGround);
 			ICommandTarget result;
-			if (flag)
+			if (targetType.Has(SkillTarget.AllyGround) || targetType.Has(SkillTarget.EnemyGround))
 			{
 				result = new CommandTarget(this.Target.Position);
 			}
@@ -326,11 +293,9 @@ namespace mastermind.hol.battlesim.commands
 
 		private void EnqueueEffects(double now)
 		{
-			bool flag = !this._effectCommandsEnqueued;
-			if (flag)
+			if (!this._effectCommandsEnqueued)
 			{
-				bool flag2 = !this._firstCastComplete;
-				if (flag2)
+				if (!this._firstCastComplete)
 				{
 					// CastComplete and LastCastTime are set only on the first pulse. Channel
 					// recasts reapply effects without restarting the skill's cast bookkeeping.
@@ -351,15 +316,12 @@ namespace mastermind.hol.battlesim.commands
 
 		private void EnqueueChannelingVisualFx()
 		{
-			bool flag = !this._channelingVisualFxCommandsEnqueued;
-			if (flag)
+			if (!this._channelingVisualFxCommandsEnqueued)
 			{
-				bool flag2 = this.BattleSkill.Skill.StaticSkill.ChannelingVisualFxList != null && this.BattleSkill.Skill.StaticSkill.ChannelingVisualFxList.Count > 0;
-				if (flag2)
+				if (this.BattleSkill.Skill.StaticSkill.ChannelingVisualFxList != null && this.BattleSkill.Skill.StaticSkill.ChannelingVisualFxList.Count > 0)
 				{
 					float radiusYards = 0f;
-					bool flag3 = this.BattleSkill.Skill.Effects.Count > 0;
-					if (flag3)
+					if (this.BattleSkill.Skill.Effects.Count > 0)
 					{
 						// The channel VFX radius comes from the first effect only, and is 0 when
 						// the skill has no effects.
@@ -375,11 +337,9 @@ namespace mastermind.hol.battlesim.commands
 
 		private void EnqueueCastingVisualFx()
 		{
-			bool flag = !this._castingVfxEnqueued;
-			if (flag)
+			if (!this._castingVfxEnqueued)
 			{
-				bool flag2 = this.BattleSkill.Skill.StaticSkill.CastingVisualFxList != null && this.BattleSkill.Skill.StaticSkill.CastingVisualFxList.Count > 0;
-				if (flag2)
+				if (this.BattleSkill.Skill.StaticSkill.CastingVisualFxList != null && this.BattleSkill.Skill.StaticSkill.CastingVisualFxList.Count > 0)
 				{
 					IVisualFxCommand visualFxCommand = BattleCommandFactory.CreateVisualFxCommand(this.Caster, new CharacterCommandTarget(this.Caster), new CharacterCommandTarget(this.Caster), this.BattleModel, this.BattleSkill.Skill.StaticSkill.CastingVisualFxList, this.Caster.Radius);
 					this._castingVfxCommand = visualFxCommand;
@@ -391,11 +351,9 @@ namespace mastermind.hol.battlesim.commands
 
 		private void EnqueueAnimVisualFx()
 		{
-			bool flag = !this._animVfxEnqueued;
-			if (flag)
+			if (!this._animVfxEnqueued)
 			{
-				bool flag2 = this.BattleSkill.Skill.StaticSkill.AnimVisualFxList != null && this.BattleSkill.Skill.StaticSkill.AnimVisualFxList.Count > 0;
-				if (flag2)
+				if (this.BattleSkill.Skill.StaticSkill.AnimVisualFxList != null && this.BattleSkill.Skill.StaticSkill.AnimVisualFxList.Count > 0)
 				{
 					IVisualFxCommand visualFxCommand = BattleCommandFactory.CreateVisualFxCommand(this.Caster, new CharacterCommandTarget(this.Caster), new CharacterCommandTarget(this.Caster), this.BattleModel, this.BattleSkill.Skill.StaticSkill.AnimVisualFxList, 0f);
 					this._animVisualFxCommand = visualFxCommand;
