@@ -49,13 +49,7 @@ namespace mastermind.hol.battlesim.commands
 			{
 				if (this._animation == null)
 				{
-					string text = this.BattleSkill.Skill.StaticSkill.Animation ?? "null";
-					Logger.Warn("Null animation on Skill [{0}] with name [{1}] on battle character {2}", new object[]
-					{
-						this.BattleSkill.Skill.StaticSkill.Name,
-						text,
-						this.Caster
-					});
+					Logger.Warn("Null animation on Skill [{0}] with name [{1}] on battle character {2}", this.BattleSkill.Skill.StaticSkill.Name, this.BattleSkill.Skill.StaticSkill.Animation ?? "null", this.Caster);
 				}
 			}
 			this._currentState = UseSkillCommandState.None;
@@ -132,7 +126,7 @@ namespace mastermind.hol.battlesim.commands
 							this.EnqueueAnimVisualFx();
 							if (this.Caster.DebugLog)
 							{
-								Logger.Log(this.Caster.ToString() + " casting " + this.BattleSkill.ToString() + " on target " + this.Target.ToString(), new object[0]);
+								Logger.Log(this.Caster.ToString() + " casting " + this.BattleSkill.ToString() + " on target " + this.Target.ToString());
 							}
 							this._currentState = UseSkillCommandState.Casting;
 						}
@@ -163,7 +157,7 @@ namespace mastermind.hol.battlesim.commands
 									this.Caster.CharacterAnimationStart(this.Target.Position, staticSkill.Animation, () => (1f + staticSkill.AnimationSpeed) * this.Caster.AttackSpeedStat(staticSkill, this.Target, this._attackSpeedCache), 0);
 									if (this.Caster.DebugLog)
 									{
-										Logger.Log(this.Caster.ToString() + " casted " + this.BattleSkill.ToString() + " on target " + this.Target.ToString(), new object[0]);
+										Logger.Log(this.Caster.ToString() + " casted " + this.BattleSkill.ToString() + " on target " + this.Target.ToString());
 									}
 									// Mana is deducted when the cast completes, not when it
 									// starts, so a cast stopped early costs nothing.
@@ -257,7 +251,7 @@ namespace mastermind.hol.battlesim.commands
 											this._currentState = UseSkillCommandState.AnimationComplete;
 											if (!this._effectCommandsEnqueued && this._animation != null)
 											{
-												Logger.Log("no launch frame detected for animation: " + this._animation.Name, new object[0]);
+												Logger.Log("no launch frame detected for animation: " + this._animation.Name);
 											}
 											// This is the fallback when no Launch event ran.
 											// Because of the flag it is a no-op if effects were
