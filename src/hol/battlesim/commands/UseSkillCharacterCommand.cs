@@ -230,14 +230,14 @@ namespace mastermind.hol.battlesim.commands
 										// The keys are copied into a list because the loop writes
 										// into _animationEventsFired, and changing a dictionary
 										// while enumerating it throws.
-										List<CharacterAnimationEvent> list = new List<CharacterAnimationEvent>(this._animationEventsFired.Keys);
-										float num = (1f + this.BattleSkill.Skill.StaticSkill.AnimationSpeed) * this.Caster.AttackSpeedStat(this.BattleSkill.Skill.StaticSkill, this.Target, this._attackSpeedCache);
-										foreach (CharacterAnimationEvent characterAnimationEvent in list)
+										List<CharacterAnimationEvent> animationEvents = new List<CharacterAnimationEvent>(this._animationEventsFired.Keys);
+										float animationSpeed = (1f + this.BattleSkill.Skill.StaticSkill.AnimationSpeed) * this.Caster.AttackSpeedStat(this.BattleSkill.Skill.StaticSkill, this.Target, this._attackSpeedCache);
+										foreach (CharacterAnimationEvent characterAnimationEvent in animationEvents)
 										{
 											// The event values are fractions of the scaled
 											// duration. For example, 0.4 on a 2 s scaled clip
 											// fires after 0.8 s.
-											if (!this._animationEventsFired[characterAnimationEvent] && (now - this._animationStartTime) / (this._animation.DurationSeconds / num) > this._animation.Events[characterAnimationEvent])
+											if (!this._animationEventsFired[characterAnimationEvent] && (now - this._animationStartTime) / (this._animation.DurationSeconds / animationSpeed) > this._animation.Events[characterAnimationEvent])
 											{
 												this._animationEventsFired[characterAnimationEvent] = true;
 												if (characterAnimationEvent == CharacterAnimationEvent.Launch)
@@ -246,7 +246,7 @@ namespace mastermind.hol.battlesim.commands
 												}
 											}
 										}
-										if (this._animation == null || now - this._animationStartTime >= this._animation.DurationSeconds / num)
+										if (this._animation == null || now - this._animationStartTime >= this._animation.DurationSeconds / animationSpeed)
 										{
 											this._currentState = UseSkillCommandState.AnimationComplete;
 											if (!this._effectCommandsEnqueued && this._animation != null)
