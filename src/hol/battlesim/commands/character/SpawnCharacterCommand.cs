@@ -24,10 +24,9 @@ namespace mastermind.hol.battlesim.commands.character
 		{
 			base.Start(now);
 			this.Caster.IsSpawning = true;
-			SpawnCharacterCommand.SpawnState spawnState = this._spawnState;
 			// Only the first state is initialised here; every later Init runs from Update when the
 			// previous state completes.
-			SpawnCharacterCommand._stateMachine[spawnState].Init(this, now);
+			SpawnCharacterCommand._stateMachine[this._spawnState].Init(this, now);
 		}
 
 		public override void Update(double now, double deltaSeconds)
@@ -36,17 +35,14 @@ namespace mastermind.hol.battlesim.commands.character
 			// WaitForGravity without any state driving it. Without spawn parameters the scalar is 1.
 			ISpawnParams spawnParams = this.Caster.BattleHeroConfig.SpawnParams;
 			base.ApplyGravity(now, deltaSeconds, spawnParams != null ? spawnParams.SpawnGravityScalar : 1);
-			SpawnCharacterCommand.SpawnState spawnState = this._spawnState;
-			SpawnCharacterCommand._stateMachine[spawnState].Update(this, now, deltaSeconds);
-			spawnState = this._spawnState;
-			if (SpawnCharacterCommand._stateMachine[spawnState].IsComplete(this, now))
+			SpawnCharacterCommand._stateMachine[this._spawnState].Update(this, now, deltaSeconds);
+			if (SpawnCharacterCommand._stateMachine[this._spawnState].IsComplete(this, now))
 			{
 				// States advance by enum order, so the SpawnState declaration order is the
 				// sequence order. Stop's IsComplete is always false, so the counter never steps
 				// past it.
 				this._spawnState++;
-				spawnState = this._spawnState;
-				SpawnCharacterCommand._stateMachine[spawnState].Init(this, now);
+				SpawnCharacterCommand._stateMachine[this._spawnState].Init(this, now);
 			}
 		}
 
@@ -91,8 +87,7 @@ namespace mastermind.hol.battlesim.commands.character
 		{
 			// A walk command is created only when the character stands outside the arena.
 			// Otherwise _walkCommand stays null and WalkToPosition completes on its next check.
-			bool flag = BattleControllerAi.ArenaViolation(this.Caster.Position, this.BattleModel.ArenaWidth, this.BattleModel.ArenaHeight, this.Caster.Radius, false);
-			if (flag)
+			if (BattleControllerAi.ArenaViolation(this.Caster.Position, this.BattleModel.ArenaWidth, this.BattleModel.ArenaHeight, this.Caster.Radius, false))
 			{
 				ICharacterAction characterAction = BattleControllerAi.GetCharacterAction(this.Caster, this.BattleModel, now);
 				if (characterAction.BattleSkill != null && characterAction.Target != null)
@@ -111,16 +106,14 @@ namespace mastermind.hol.battlesim.commands.character
 
 		private void PlayAnimationAndEffects(string animName, List<IStaticVisualFx> vfxList)
 		{
-			bool flag = !string.IsNullOrEmpty(animName);
-			if (flag)
+			if (!string.IsNullOrEmpty(animName))
 			{
 				// Passing a zero vector as the target leaves the facing unaimed. The speed is read
 				// through a lambda, so later changes to RunAnimationSpeed take effect
 				// mid-animation.
 				this.Caster.CharacterAnimationStart(new MMVector3(0f, 0f, 0f), animName, () => this.Caster.RunAnimationSpeed, 0);
 			}
-			bool flag2 = vfxList != null && vfxList.Count > 0;
-			if (flag2)
+			if (vfxList != null && vfxList.Count > 0)
 			{
 				this.BattleModel.EnqueueVisualFxCommand(BattleCommandFactory.CreateVisualFxCommand(this.Caster, new CommandTarget(MMVector3.GroundedPosition(this.Caster.Position)), new CharacterCommandTarget(this.Caster), this.BattleModel, vfxList, this.Caster.Radius));
 			}
@@ -199,8 +192,7 @@ namespace mastermind.hol.battlesim.commands.character
 					},
 					Update = delegate(SpawnCharacterCommand self, double now, double deltaSeconds)
 					{
-						bool flag = self._walkCommand != null && !self._walkCommand.IsComplete;
-						if (flag)
+						if (self._walkCommand != null && !self._walkCommand.IsComplete)
 						{
 							self._walkCommand.Update(now, deltaSeconds);
 						}
@@ -224,8 +216,7 @@ namespace mastermind.hol.battlesim.commands.character
 						// The land duration is scaled by run speed. For example, a 1.2 s clip at
 						// speed 1.5 finishes after 0.8 s. With no land animation the state
 						// completes at once.
-						bool flag = self._landAnimation == null || now - self._landAnimationStartTime >= self._landAnimation.DurationSeconds / self.Caster.RunAnimationSpeed;
-						return flag;
+						return self._landAnimation == null || now - self._landAnimationStartTime >= self._landAnimation.DurationSeconds / self.Caster.RunAnimationSpeed;
 					}
 				}
 			},
