@@ -152,7 +152,7 @@ namespace mastermind.hol.battlesim.commands.character
 						// the character appears.
 						self._framesWaited++;
 					},
-					IsComplete = (SpawnCharacterCommand self, double now) => self._framesWaited > 3
+					IsComplete = (SpawnCharacterCommand self, double now) => self._framesWaited > SpawnCharacterCommand._waitFrames
 				}
 			},
 			{
@@ -179,7 +179,7 @@ namespace mastermind.hol.battlesim.commands.character
 					Update = delegate(SpawnCharacterCommand self, double now, double deltaSeconds)
 					{
 					},
-					IsComplete = (SpawnCharacterCommand self, double now) => Math.Abs(self.Caster.Position.y) <= 1E-45f
+					IsComplete = (SpawnCharacterCommand self, double now) => Math.Abs(self.Caster.Position.y) <= float.Epsilon
 				}
 			},
 			{
