@@ -21,8 +21,7 @@ namespace mastermind.hol.battlesim.commands.effects
 		{
 			// The base update is held back until the charge completes, so the effect resolves when
 			// the caster arrives, not when the charge is issued.
-			bool isComplete = this._chargeCommand.IsComplete;
-			if (isComplete)
+			if (this._chargeCommand.IsComplete)
 			{
 				base.Update(now, deltaSeconds);
 			}
