@@ -117,7 +117,7 @@ namespace mastermind.hol.battlesim.commands
                                                          ICommandTarget target,
                                                          IBattleModel battleModel,
                                                          LeveledEffect effect,
-                                                         float effectAmount = -1,
+                                                         float effectAmount = EffectCommand.DEFAULT_EFFECT_AMOUNT,
                                                          bool isCrit = false,
                                                          List<IBattleCharacter> characterHistory = null)
         {

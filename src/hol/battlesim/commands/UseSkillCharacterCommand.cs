@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using mastermind.core.util;
 using mastermind.hol.battlesim.commands.character;
 using mastermind.hol.battlesim.commands.common;
+using mastermind.hol.battlesim.commands.effects;
 using mastermind.hol.battlesim.commands.visualfx;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.gamedata.models.animation;
@@ -301,7 +302,7 @@ namespace mastermind.hol.battlesim.commands
 				CharacterCommandTarget target = new CharacterCommandTarget(this.Caster);
 				foreach (LeveledEffect leveledEffect in this.BattleSkill.Skill.Effects)
 				{
-					this.BattleModel.EnqueueEffectCommand(BattleCommandFactory.CreateEffectCommand(this.Caster, target, this.GetEffectTarget(), this.BattleModel, leveledEffect, -1f, false, null));
+					this.BattleModel.EnqueueEffectCommand(BattleCommandFactory.CreateEffectCommand(this.Caster, target, this.GetEffectTarget(), this.BattleModel, leveledEffect, EffectCommand.DEFAULT_EFFECT_AMOUNT, false, null));
 				}
 				this.Caster.BattleAffixesModel.OnCastSkill(this.BattleSkill.Skill.StaticSkill.Tags);
 				this._effectCommandsEnqueued = true;

@@ -188,7 +188,7 @@ namespace mastermind.hol.battlesim.commands.effects
 
                     // The character just hit becomes the origin of the next projectile, and the
                     // same history list travels with it.
-                    BattleModel.EnqueueEffectCommand(BattleCommandFactory.CreateEffectCommand(Caster, Target, new CharacterCommandTarget(closest), BattleModel, Effect, -1f, false, CharacterHistory));
+                    BattleModel.EnqueueEffectCommand(BattleCommandFactory.CreateEffectCommand(Caster, Target, new CharacterCommandTarget(closest), BattleModel, Effect, DEFAULT_EFFECT_AMOUNT, false, CharacterHistory));
                 }
             }
         }
