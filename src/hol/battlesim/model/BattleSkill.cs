@@ -187,7 +187,7 @@ namespace mastermind.hol.battlesim.model
 		public double GlobalCooldownSeconds()
 		{
 			if (Caster.IsSelected)
-				return (double)Skill.StaticSkill.GlobalCooldownSeconds;
+				return Skill.StaticSkill.GlobalCooldownSeconds;
 			else
 				return Math.Max(Skill.StaticSkill.GlobalCooldownSeconds, Skill.StaticSkill.AiGlobalCooldownSeconds);
 		}
@@ -215,7 +215,7 @@ namespace mastermind.hol.battlesim.model
 
 		public double StartupDelaySecondsRemaining()
 		{
-			return Math.Max(0, (double)(Skill.StartupDelaySeconds - _elapsedTime));
+			return Math.Max(0, Skill.StartupDelaySeconds - _elapsedTime);
 		}
 
 		public override string ToString()
