@@ -27,10 +27,10 @@ namespace mastermind.hol.battlesim.model
         public BattleLogger()
         {
 
-            loggerEvents2 = new Dictionary<int, List<BattleEvent2>>();
+            loggerEvents2 = new Dictionary<int, List<BattleLogEntry>>();
         }
 
-        public Dictionary<int, List<BattleEvent2>> loggerEvents2 { get; set;}
+        public Dictionary<int, List<BattleLogEntry>> loggerEvents2 { get; set;}
 
         public void LogEvent(BattleLoggerEvent loggerEvent, string metadata)
         {
@@ -40,17 +40,17 @@ namespace mastermind.hol.battlesim.model
                 return;
             }
 
-            var evnt = new BattleEvent2()
+            var evnt = new BattleLogEntry()
             {
                 EventType = loggerEvent,
                 Metadata = metadata
             };
-            List<BattleEvent2> eventsInSecond;
+            List<BattleLogEntry> eventsInSecond;
             // Creates the per-tick list the first time a tick logs something. Events keep their
             // logging order within a tick.
             if (!loggerEvents2.TryGetValue(TickCount, out eventsInSecond))
             {
-                eventsInSecond = new List<BattleEvent2>();
+                eventsInSecond = new List<BattleLogEntry>();
                 loggerEvents2[TickCount] = eventsInSecond;
             }
             eventsInSecond.Add(evnt);

@@ -6,7 +6,7 @@ namespace mastermind.hol.battlesim.model
     /// Compact log record holding only the type and metadata. The tick it belongs to is the key it
     /// is stored under in BattleLogger.
     /// </summary>
-    public class BattleEvent2
+    public class BattleLogEntry
     {
         public BattleLoggerEvent EventType { get; set; }
         public string Metadata { get; set; }
