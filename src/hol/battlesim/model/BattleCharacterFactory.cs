@@ -90,9 +90,9 @@ namespace mastermind.hol.battlesim.model
                 // Each character joins the battle before its animation data loads, so IDs are
                 // assigned in list order whatever the load timing.
                 battleModel.AddCharacterToBattle(character, now);
-                LoadAnimationData(character, (character2) =>
+                LoadAnimationData(character, (loadedCharacter) =>
                 {
-                    CreateGameObjectAndAddToScene(character2, ((x, success) =>
+                    CreateGameObjectAndAddToScene(loadedCharacter, ((x, success) =>
                     {
                         // A single failure marks the whole batch as failed, but the counting still
                         // continues.

@@ -160,25 +160,25 @@ namespace mastermind.hol.battlesim.commands.effects
                     Logger.Warn("Tried to bounce a projectile when the target wasn't a character");
                 }
 
-                Func<IBattleCharacter, bool> func;
+                Func<IBattleCharacter, bool> isBounceCandidate;
                 if (!Effect.StaticEffect.DoesProjectileBounceRevisit)
                 {
                     // Without revisits, a character hit earlier in the chain cannot be chosen
                     // again. The current target is always excluded, so the projectile never
                     // bounces onto itself.
-                    func = character => !CharacterHistory.Contains(character) && character != Target.Character;
+                    isBounceCandidate = character => !CharacterHistory.Contains(character) && character != Target.Character;
                 }
                 else
                 {
-                    func = character => character != Target.Character;
+                    isBounceCandidate = character => character != Target.Character;
                 }
 
-                IOrderedEnumerable<IBattleCharacter> orderedEnumerable = affectedCharacters.Where(func).OrderBy(character => character.Distance(Target));
+                IOrderedEnumerable<IBattleCharacter> candidatesByDistance = affectedCharacters.Where(isBounceCandidate).OrderBy(character => character.Distance(Target));
 
                 // If no candidate is in range, the chain ends here and the projectile just lands.
-                if (orderedEnumerable.Any())
+                if (candidatesByDistance.Any())
                 {
-                    IBattleCharacter closest = orderedEnumerable.First();
+                    IBattleCharacter closest = candidatesByDistance.First();
                     if (Caster.DebugLog)
                     {
                         // Count minus one is the index of the bounce just made: after the first
